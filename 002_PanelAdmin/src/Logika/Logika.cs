@@ -1,0 +1,32 @@
+using System.Net.NetworkInformation;
+using System.ServiceModel;
+using System.Windows;
+using PanelAdmin.AgentKlient;
+using PanelAdmin.Logika.Diagnostyka;
+using PanelAdmin.Logika.Helpers;
+using PanelAdmin.SerwisIPC;
+using PanelAdmin.Zasoby;
+using PanelAdmin.Logika.Certyfikaty;
+
+namespace PanelAdmin.Logika
+{
+    /// <summary>
+    /// Result of checking the agent.
+    /// </summary>
+    public enum AgentStatus
+    {
+        Poprawne,
+        Niepoprawne,
+        Nieznane
+    }
+
+    public static class Stale
+    {
+        /// <summary>
+        /// Agent ping timeout is 3000 ms; the next ping follows 6000 ms later, so a failed ping
+        /// still ends before the next one.
+        /// </summary>
+        public const int TimeoutAgentPingMs = 3000;
+        public const int NastepnyPingDoAgenta = 6000;
+    }
+}
