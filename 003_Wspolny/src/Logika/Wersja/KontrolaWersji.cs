@@ -1,6 +1,5 @@
 using Wspolny.Komunikaty;
 using Wspolny.Pomocnicze;
-using Wspolny.Wyjatki;
 using Wspolny.Zasoby;
 using Wspolny.Logika.Konfiguracja;
 using System.ServiceProcess;

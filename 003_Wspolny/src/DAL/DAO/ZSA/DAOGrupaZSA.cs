@@ -5,13 +5,8 @@ using NHibernate;
 using NHibernate.Linq;
 using NHibernate.Criterion;
 using Wspolny.DAL.Entities.ZSA;
-using Wspolny.DAL.Entities.ZSA.Produkty;
 using Wspolny.Pomocnicze;
 using Wspolny.Zasoby;
-using Wspolny.DAL.Entities.HGNET.Produkty;
-using Wspolny.DAL.Entities.ZSA.Sprzedaz;
-using Wspolny.DAL.Entities.ZSA.Zakupy;
-using Wspolny.DAL.Entities.ZSA.StanyMagazynowe;
 
 namespace Wspolny.DAL.DAO.ZSA
 {

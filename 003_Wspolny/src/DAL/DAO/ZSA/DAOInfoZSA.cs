@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using NHibernate;
 
-using Wspolny.Komunikaty.ZSA;
 using Wspolny.Zasoby;
 using Wspolny.DAL.Entities.ZSA;
 

@@ -1,7 +1,6 @@
 using System;
 using NHibernate.Transform;
 
-using Wspolny.Komunikaty.ZSA;
 using NHibernate;
 using Wspolny.DAL.DTO.ZSA;
 using Wspolny.DAL.Entities.ZSA;

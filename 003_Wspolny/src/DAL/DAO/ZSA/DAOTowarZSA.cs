@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NHibernate;
 using Wspolny.DAL.Entities.ZSA;
-using Wspolny.DAL.Model;
 using Wspolny.Logika.Bledy;
 using Wspolny.Logika.DziennikiZdarzen;
 using Wspolny.Zasoby;

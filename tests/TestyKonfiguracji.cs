@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using Wspolny.DAL;
+using Wspolny.Logika.Konfiguracja;
+using Xunit;
+
+namespace Testy
+{
+    [Collection("Konfiguracja")]
+    public class TestyKonfiguracji
+    {
+        [Fact]
+        public void KonfiguracjaZapisanaWPlikuWracaZAgentemOracle()
+        {
+            var manager = ManagerKonfiguracji.DajInstancje();
+            manager.KonfigUsluga.AdresSerwera = "http://127.0.0.1:1/";
+            manager.KonfigUsluga.WymagaProxy = "true";
+            manager.KonfigPanel.RozmiarBuforaOkna = "25";
+            manager.WersjaSrodowiska = "2.1.0.0";
+            manager.KonfigUsluga.KonfigAgent = new KonfiguracjaAgent
+            {
+                IdAgenta = 7,
+                IdKlienta = 42,
+                TypBazyDanych = TypBazyDanychAgenta.Oracle,
+                CzasOczekiwaniaNaPolaczenie = TimeSpan.FromSeconds(30),
+                KonfiguracjaPolaczenia = new KonfiguracjaPolaczeniaOracle { NazwaSerwera = "baza", Schemat = "S", User = "u", Haslo = "h;x" }
+            };
+            manager.ZapiszKonfiguracje();
+            manager.KonfigUsluga.AdresSerwera = "zmieniony";
+
+            manager.OdczytajKonfiguracje();
+
+            Assert.Equal("http://127.0.0.1:1/", manager.KonfigUsluga.AdresSerwera);
+            Assert.True(bool.Parse(manager.KonfigUsluga.WymagaProxy));
+            Assert.Equal("25", manager.KonfigPanel.RozmiarBuforaOkna);
+            Assert.Equal("2.1.0.0", manager.WersjaSrodowiska);
+            var agent = manager.KonfigUsluga.KonfigAgent;
+            Assert.Equal(42, agent.IdKlienta);
+            Assert.Equal(TimeSpan.FromSeconds(30), agent.CzasOczekiwaniaNaPolaczenie);
+            Assert.Equal("h;x", agent.KonfiguracjaOracle.Haslo);
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ManagerKonfiguracji.cNazwaPliku));
+        }
+    }
+}
