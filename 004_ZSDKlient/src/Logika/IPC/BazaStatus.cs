@@ -1,0 +1,12 @@
+namespace ZSDKlient.Logika.IPC
+{
+    /// <summary>
+    /// Wynik sprawdzenia polaczenia z baza danych.
+    /// </summary>
+    public enum BazaStatus
+    {
+        OdpowiedzPolaczenieZBaza,
+        OdbpowiedzPolaczenieZBazaNieudane,
+        ZatrzymanaLubNieinstalowany
+    }
+}
