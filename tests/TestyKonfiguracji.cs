@@ -6,7 +6,6 @@ using Xunit;
 
 namespace Testy
 {
-    [Collection("Konfiguracja")]
     public class TestyKonfiguracji
     {
         [Fact]
