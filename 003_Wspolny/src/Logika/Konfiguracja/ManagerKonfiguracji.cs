@@ -39,11 +39,13 @@ namespace Wspolny.Logika.Konfiguracja
         public KonfiguracjaUsluga KonfigUsluga
         {
             get { return fKonfiguracja.KonfigUsluga; }
+            set { fKonfiguracja.KonfigUsluga = value; }
         }
 
         public KonfiguracjaPanel KonfigPanel
         {
             get { return fKonfiguracja.KonfigPanel; }
+            set { fKonfiguracja.KonfigPanel = value; }
         }
 
         public string WersjaSrodowiska
