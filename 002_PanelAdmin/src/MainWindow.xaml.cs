@@ -12,6 +12,7 @@ using Wspolny.Logika.Konfiguracja;
 using Wspolny.Logika.DziennikiZdarzen;
 using PanelAdmin.Logika.Diagnostyka;
 using PanelAdmin.Zasoby;
+using Teksty = PanelAdmin.Zasoby.Teksty;
 using System.ComponentModel;
 using System.ServiceModel;
 using System.ServiceProcess;
@@ -437,6 +438,7 @@ namespace PanelAdmin
             fDiagnostyka.OnAgentStatusChange += new Logika.Diagnostyka.Diagnostyka.AgentStatusHandler(fMonitorAgenta_OnAgentStatusChange);
             fDiagnostyka.OnLogDiagnostykaChange +=new Logika.Diagnostyka.Diagnostyka.LogDiagnostykaHandler(fDiagnostyka_OnLogDiagnostykaChange);
             fDiagnostyka.OnLogDiagnostykaStatusChange += new Logika.Diagnostyka.Diagnostyka.LogDiagnostykaStatusHandler(fDiagnostyka_OnLogDiagnostykaStatusChange);
+            fDiagnostyka.WlaczMonitorAgenta();
             
 
             //DZIENNIK PANELU ADMINISTRATORA
@@ -828,7 +830,7 @@ namespace PanelAdmin
                 {
                     // The service is addressed by this fixed name in start, stop and restart
                     // alike.
-                    using (ServiceController sc = new ServiceController("NovaFarm klient (ZSA)"))
+                    using (ServiceController sc = new ServiceController(Logika.Teksty.NazwaUslugi))
                     {
                         try
                         {
@@ -873,7 +875,7 @@ namespace PanelAdmin
                 BackgroundWorker KlientWorker = new BackgroundWorker();
                 KlientWorker.DoWork += (senderDelegate, ex) =>
                 {
-                    using (ServiceController sc = new ServiceController("NovaFarm klient (ZSA)"))
+                    using (ServiceController sc = new ServiceController(Logika.Teksty.NazwaUslugi))
                     {
                         try
                         {
@@ -906,7 +908,7 @@ namespace PanelAdmin
             BackgroundWorker KlientWorker = new BackgroundWorker();
             KlientWorker.DoWork += (senderDelegate, ex) =>
             {
-                using (ServiceController sc = new ServiceController("NovaFarm klient (ZSA)"))
+                using (ServiceController sc = new ServiceController(Logika.Teksty.NazwaUslugi))
                 {
                     try
                     {
@@ -1510,7 +1512,7 @@ namespace PanelAdmin
 
         private void HyperlinkPobierzIDZSA_Click(object sender, RoutedEventArgs e)
         {
-            fDziennikKlienta.Dodaj(TypZdarzeniaLog.Wyjatek, 0, Teksty.PobieranieIDZSAZBazy);
+            fDziennikKlienta.Dodaj(TypZdarzeniaLog.Informacja, 0, Teksty.PobieranieIDZSAZBazy);
             // The identifier itself arrives later through MitariaIDZSADoGUI. The returned status
             // only reports whether the service could be asked.
             UslugaStatus status = fDiagnostyka.PobierzMitariaIDZSA();
@@ -1591,7 +1593,7 @@ namespace PanelAdmin
             // progress, so a report cannot be saved half-finished.
             this.Dispatcher.Invoke(DispatcherPriority.Normal, (Action)delegate
             {
-                if (aStatus == DiagnostykaStan.UrechomionaDiagn)
+                if (aStatus == DiagnostykaStan.Uruchomiony)
                 {
                     HyperlinkUruchomDiagn.IsEnabled = false;
                     HyperlinkZapiszDiagnRaport.IsEnabled = false;
@@ -1989,7 +1991,7 @@ namespace PanelAdmin
                     TextBoxKSIdZSA.Text = aMitariaID.ToString();
                     TextBoxOphIdZSA.Text = "1" + aMitariaID.ToString();
                 });
-                fDziennikKlienta.Dodaj(TypZdarzeniaLog.Wyjatek, 0, Teksty.PobieranieIDZSAZBazyZakonczone);
+                fDziennikKlienta.Dodaj(TypZdarzeniaLog.Informacja, 0, Teksty.PobieranieIDZSAZBazyZakonczone);
             }
         }
         #endregion

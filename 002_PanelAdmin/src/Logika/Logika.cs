@@ -1,9 +1,7 @@
 using System.Net.NetworkInformation;
 using System.ServiceModel;
 using System.Windows;
-using PanelAdmin.AgentKlient;
 using PanelAdmin.Logika.Diagnostyka;
-using PanelAdmin.Logika.Helpers;
 using PanelAdmin.SerwisIPC;
 using PanelAdmin.Zasoby;
 using PanelAdmin.Logika.Certyfikaty;
@@ -15,8 +13,8 @@ namespace PanelAdmin.Logika
     /// </summary>
     public enum AgentStatus
     {
-        Poprawne,
-        Niepoprawne,
+        Udane,
+        Nieudane,
         Nieznane
     }
 

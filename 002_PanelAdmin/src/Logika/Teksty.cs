@@ -10,7 +10,7 @@ namespace PanelAdmin.Logika
         /// The service name shown in the panel; it is a single constant, so every place that uses
         /// it changes together.
         /// </summary>
-        public const string NazwaUslugi = "KS-OmniPharm klient (ZSA)";
+        public const string NazwaUslugi = "KS-OmniPharm Klient (ZSA)";
         public const string NajpierwUruchomUsluge = "Najpierw uruchom usługę";
         public const string NajpierwZainstalujUsluge = "Proszę najpierw zainstalować usługę";
         public const string AplikacjaWymagaPelnPraw = "Aplikacja wymaga pełnych praw dostępu";

@@ -60,7 +60,7 @@ namespace PanelAdmin.Logika.Diagnostyka
 						{
 							// Send errors are only logged; the round still waits and reports a
 							// timeout, so the loop keeps going.
-							Wspolny.Logika.DziennikiZdarzen.ManagerDziennikow.DajDziennikKlienta().Dodaj(Wspolny.Logika.DziennikiZdarzen.TypZdarzeniaLog.Warning, 0, e.Message);
+							Wspolny.Logika.DziennikiZdarzen.ManagerDziennikow.DajDziennikKlienta().Dodaj(Wspolny.Logika.DziennikiZdarzen.TypZdarzeniaLog.Ostrzezenie, 0, e.Message);
 						}
 					}
 				// Each round waits at most three seconds for the answer before reporting a

@@ -1,6 +1,4 @@
 using PanelAdmin.Logika.Certyfikaty;
-using PanelAdmin.Logika.Diagnostyka.Kontrola;
-using PanelAdmin.Logika.IPC;
 using PanelAdmin.SerwisIPC;
 using ZSDKlient.Logika.IPC;
 using System;
@@ -18,6 +16,7 @@ using System.Runtime.CompilerServices;
 
 namespace PanelAdmin.Logika.Diagnostyka
 {
+	using Teksty = PanelAdmin.Zasoby.Teksty;
 	public class Diagnostyka
 	{
 		

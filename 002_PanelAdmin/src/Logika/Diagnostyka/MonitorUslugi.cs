@@ -85,7 +85,7 @@ namespace PanelAdmin.Logika.Diagnostyka
                 {                                                        
                     args = new MonitorUslugaArgs();                
                     ServiceControllerStatus aStatus;
-                    using (ServiceController sc = new ServiceController("KS-OmniPharm klient (ZSA)"))
+                    using (ServiceController sc = new ServiceController(Teksty.NazwaUslugi))
                     {
                         aStatus = sc.Status;
                         // Pending states are skipped, so only settled Running or Stopped states
@@ -133,7 +133,7 @@ namespace PanelAdmin.Logika.Diagnostyka
             {
                 // Any state other than Running, pending states included, is reported as
                 // Zatrzymana.
-                using (ServiceController sc = new ServiceController("KS-OmniPharm klient (ZSA)"))
+                using (ServiceController sc = new ServiceController(Teksty.NazwaUslugi))
                 {
                     try
                     {

@@ -16,7 +16,7 @@ namespace PanelAdmin.Logika.Diagnostyka
             string aSciezkaDoBibliotekiDLL = Process.GetCurrentProcess().MainModule.FileName;
             aSciezkaDoBibliotekiDLL = Path.GetDirectoryName(aSciezkaDoBibliotekiDLL);
             // The service executable must sit in the same folder as the running program.
-            aSciezkaDoBibliotekiDLL = aSciezkaDoBibliotekiDLL + "\\OmniPharmSerwis.exe";
+            aSciezkaDoBibliotekiDLL = aSciezkaDoBibliotekiDLL + "\\ZSDUsluga.exe";
             var processInstaller = new ServiceProcessInstaller();
             processInstaller.Account = ServiceAccount.LocalSystem;
 
@@ -30,7 +30,7 @@ namespace PanelAdmin.Logika.Diagnostyka
 
             serviceInstaller.Context = installContext;
             serviceInstaller.Description = "Aplikacja dostępowa KS-OmniPharm";
-            serviceInstaller.ServiceName = "KS-OmniPharm Klient";
+            serviceInstaller.ServiceName = Teksty.NazwaUslugi;
             serviceInstaller.StartType = ServiceStartMode.Automatic;
             serviceInstaller.Parent = processInstaller;
             ListDictionary state = new ListDictionary();

@@ -61,9 +61,9 @@ namespace PanelAdmin.Logika.Konwertery
             {
                 switch ((AgentStatus)value)
                 {
-                    case AgentStatus.Poprawne:
+                    case AgentStatus.Udane:
                         return "Ikony/OK.png";
-                    case AgentStatus.Niepoprawne:
+                    case AgentStatus.Nieudane:
                         return "Ikony/Blad.png";
                     case AgentStatus.Nieznane:
                         return "Ikony/Nieznany_17x17.png";
@@ -75,11 +75,11 @@ namespace PanelAdmin.Logika.Konwertery
             {
                 switch ((ZSDKlient.Logika.IPC.SerwerStatus)value)
                 {
-                    case ZSDKlient.Logika.IPC.SerwerStatus.Poprawny:
+                    case ZSDKlient.Logika.IPC.SerwerStatus.Udane:
                         return "Ikony/OK.png";
-                    case ZSDKlient.Logika.IPC.SerwerStatus.Niepoprawny:
+                    case ZSDKlient.Logika.IPC.SerwerStatus.Nieudane:
                         return "Ikony/Blad.png";
-                    case ZSDKlient.Logika.IPC.SerwerStatus.Nieznany:
+                    case ZSDKlient.Logika.IPC.SerwerStatus.Nieznane:
                         return "Ikony/Nieznany_17x17.png";
                     // This state is shown as a warning, not as an error.
                     case ZSDKlient.Logika.IPC.SerwerStatus.NiePrzetwarzaZSA:
@@ -108,7 +108,7 @@ namespace PanelAdmin.Logika.Konwertery
                         return "Ikony/Ostrzezenie_17x17.png";
                     case TypZdarzeniaLog.Informacja:
                         return "Ikony/Informacja_17x17.png";
-                    case TypZdarzeniaLog.Debugowanie:
+                    case TypZdarzeniaLog.Debug:
                         return "Ikony/Debugowanie_17x17.png";
                 }
             }
