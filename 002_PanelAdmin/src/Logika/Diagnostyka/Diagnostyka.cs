@@ -146,7 +146,7 @@ namespace PanelAdmin.Logika.Diagnostyka
 			{
 				// A missing service ends this step: whether it is running is not checked, and the
 				// owner status is set to incorrect.
-				ZalogujDiagn(WlascicielZdarzenia.PolaczenieZUsluga, DiagnStatus.Niepoprawny, TypZdarzenia.UslugaZainstalowana, Teksty.BrakInstalUsluga, Teksty.PZainstalujUsluge, DiagnStatus.Poprawny);
+				ZalogujDiagn(WlascicielZdarzenia.PolaczenieZUsluga, DiagnStatus.Niepoprawny, TypZdarzenia.UslugaZainstalowana, Teksty.BrakInstalUsluga, Teksty.PZainstalujUsluge, DiagnStatus.Niepoprawny);
 				return;
 			}
 			ZalogujDiagn(WlascicielZdarzenia.PolaczenieZUsluga, DiagnStatus.Nieznany, TypZdarzenia.UslugaUruchomiona, Teksty.SprawdzanieCzyUslugaUruchom, DiagnStatus.Nieznany);
