@@ -305,7 +305,6 @@ namespace Wspolny.Logika.Konfiguracja
                 <property name='use_outer_join'>true</property>
                 <property name='command_timeout'>60</property>
                 <property name='query.substitutions'>true</property>
-                <property name='proxyfactory.factory_class'>NHibernate.ByteCode.Castle.ProxyFactoryFactory, NHibernate.ByteCode.Castle</property>
               </session-factory>
             </hibernate-configuration>";
     }
