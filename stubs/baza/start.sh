@@ -6,6 +6,7 @@
 # Starts its own server (data folder $ZSD_BAZA_KATALOG, default /tmp/zsd-baza) or sets up the one
 # already running, loads schemat.sql anew (all data goes) and returns when the server answers.
 set -euo pipefail
+PATH=$PATH:/usr/sbin
 TU=$(cd "$(dirname "$0")" && pwd)
 KAT=${ZSD_BAZA_KATALOG:-/tmp/zsd-baza}
 CNF=$KAT/my.cnf
