@@ -79,12 +79,10 @@ namespace ZSDKlient.Logika.KlientKomunikacyjny
 
         public void Zatrzymaj()
         {
+            // Po nieudanym starcie uslugi klient moze nie byc uruchomiony.
             foreach (Timer timer in new[] { fTimerSerwer, fTimerKatalWym, fTimerKonfiguracja })
-            {
-                if (timer != null)
-                    timer.Dispose();
-            }
-            DziennikKlienta.Dodaj(TypZdarzeniaLog.Informacja, 0, "Klient zatrzymany.");
+                timer?.Dispose();
+            DziennikKlienta?.Dodaj(TypZdarzeniaLog.Informacja, 0, "Klient zatrzymany.");
         }
 
         private void Wykonaj(Action aPraca)
