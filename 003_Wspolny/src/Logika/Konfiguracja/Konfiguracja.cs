@@ -302,7 +302,6 @@ namespace Wspolny.Logika.Konfiguracja
                 <property name='hbm2ddl.keywords'>none</property>
                 <property name='format_sql'>true</property>
                 <property name='show_sql'>true</property>
-                <property name='use_outer_join'>true</property>
                 <property name='command_timeout'>60</property>
                 <property name='query.substitutions'>true</property>
               </session-factory>
