@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
-using System.Transactions;
 using Testy.Dal;
 using Wspolny.DAL;
 using Wspolny.DAL.Entities;
@@ -120,23 +119,11 @@ namespace Testy
         public TestyUslugiAgenta(UruchomionaUsluga aUsluga)
         {
             fUsluga = aUsluga;
-            WBazie(() =>
-            {
-                BazaTestowa.Przygotuj("EInfoPunktuDetalicznego", "EWersjeModulow", "EInfoZSA");
-                BazaTestowa.Zapisz(new EInfoPunktuDetalicznego { Id = 77, Nazwa1 = "Apteka", WersjaBazyAOW = "4.2.0" },
-                    new EWersjeModulow { Id = 1, Modul = "APWPLUS.EXE", Wersja = "4.3.1" });
-            });
+            BazaTestowa.Przygotuj("EInfoPunktuDetalicznego", "EWersjeModulow", "EInfoZSA");
+            BazaTestowa.Zapisz(new EInfoPunktuDetalicznego { Id = 77, Nazwa1 = "Apteka", WersjaBazyAOW = "4.2.0" },
+                new EWersjeModulow { Id = 1, Modul = "APWPLUS.EXE", Wersja = "4.3.1" });
             fKlient = fPanel.Klient();
             fKlient.Rejestruj();
-        }
-
-        /// <summary>
-        /// Klient WCF pod Mono zostawia na watku testu transakcje otoczenia, do ktorej dolaczylaby sesja bazy.
-        /// </summary>
-        private static void WBazie(Action aPraca)
-        {
-            using (new TransactionScope(TransactionScopeOption.Suppress))
-                aPraca();
         }
 
         [Fact]
@@ -215,7 +202,7 @@ namespace Testy
             fKlient.SprawdzMitariaIDZSA();
             Assert.Equal(-1, fPanel.Czekaj<int?>(i => true));
 
-            WBazie(() => BazaTestowa.Zapisz(new EInfoZSA { ID = 12, Centrala = "T" }));
+            BazaTestowa.Zapisz(new EInfoZSA { ID = 12, Centrala = "T" });
             while (fPanel.Odebrane.TryDequeue(out object _)) { }
             fKlient.SprawdzMitariaIDZSA();
             Assert.Equal(12, fPanel.Czekaj<int?>(i => true));

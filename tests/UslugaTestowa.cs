@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net.Sockets;
 using System.ServiceModel;
 using System.Threading;
+using System.Transactions;
 using System.Xml.Linq;
 using PanelAdmin.SerwisIPC;
 using Wspolny.Komunikaty;
@@ -116,10 +117,15 @@ namespace Testy
         /// Klienta konczy Abort: Close kanalu net.tcp pod Mono czeka do uplywu limitu czasu (blad Mono).
         /// Punkt koncowy jak w App.config panelu; Mono nie odczyta go z konfiguracji, bo szukajac
         /// kontraktu laduje wszystkie typy PanelAdmin.exe, a WPF pod Mono nie ma.
+        /// Otwarcie kanalu pod Mono zostawia na watku transakcje otoczenia, do ktorej dolaczylyby
+        /// pozniejsze sesje bazy testow na tym watku (blokady do konca przebiegu), wiec jest zdejmowana.
         /// </summary>
         public WCFIPCClient Klient()
         {
-            return new WCFIPCClient(new InstanceContext(this), new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://127.0.0.1:8731/SerwisIPC"));
+            var klient = new WCFIPCClient(new InstanceContext(this), new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://127.0.0.1:8731/SerwisIPC"));
+            klient.Open();
+            Transaction.Current = null;
+            return klient;
         }
 
         public void SerwerStatusDoGUI(SerwerStatus aTest) { Odebrane.Enqueue(aTest); }
