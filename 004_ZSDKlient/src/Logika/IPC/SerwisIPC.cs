@@ -102,7 +102,7 @@ namespace ZSDKlient.Logika.IPC
 
         public void AgentPing(Guid aIdWywolania)
         {
-            WyslijZapytanie(new AgentPingZapytanie { IdWywolania = aIdWywolania.ToString(), PierwotnyKlient = PierwotnyKlient.Klient }, null);
+            AgentPingNowePolaczenie(aIdWywolania, null);
         }
 
         public void AgentPingNowePolaczenie(Guid aIDWywolania, string aSciezkaKatalWym)
