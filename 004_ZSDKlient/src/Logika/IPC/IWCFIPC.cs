@@ -23,7 +23,7 @@ namespace ZSDKlient.Logika.IPC
         void OdswiezKonfiguracje();
 
         [OperationContract]
-        [FaultContract(typeof(KlientKomunikatException), Name = "KlientKomunikatException")]
+        [FaultContract(typeof(KlientKomunikatException), Action = "http://tempuri.org/WCFIPC/RaportDiagnostycznyKlientKomunikatExceptionFault", Name = "KlientKomunikatException", Namespace = "http://schemas.datacontract.org/2004/07/ZSDKlient.Logika.IPC")]
         void RaportDiagnostyczny(Guid aIDWywolania);
 
         [OperationContract]
@@ -36,7 +36,7 @@ namespace ZSDKlient.Logika.IPC
         void AgentPing(Guid aIdWywolania);
 
         [OperationContract]
-        [FaultContract(typeof(KlientKomunikatException), Name = "KlientKomunikatException")]
+        [FaultContract(typeof(KlientKomunikatException), Action = "http://tempuri.org/WCFIPC/AgentPingNowePolaczenieKlientKomunikatExceptionFault", Name = "KlientKomunikatException", Namespace = "http://schemas.datacontract.org/2004/07/ZSDKlient.Logika.IPC")]
         void AgentPingNowePolaczenie(Guid aIDWywolania, string aSciezkaKatalWym);
 
         [OperationContract]
