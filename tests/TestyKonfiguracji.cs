@@ -39,5 +39,18 @@ namespace Testy
             Assert.Equal("h;x", agent.KonfiguracjaOracle.Haslo);
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ManagerKonfiguracji.cNazwaPliku));
         }
+
+        [Fact]
+        public void KonfiguracjaZapisanaZBazaFirebirdWracaZTymTypem()
+        {
+            var manager = ManagerKonfiguracji.DajInstancje();
+            manager.KonfigUsluga.KonfigAgent = new KonfiguracjaAgent { TypBazyDanych = TypBazyDanychAgenta.Firebird };
+            manager.ZapiszKonfiguracje();
+
+            manager.OdczytajKonfiguracje();
+
+            Assert.Equal(TypBazyDanychAgenta.Firebird, manager.KonfigUsluga.KonfigAgent.TypBazyDanych);
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ManagerKonfiguracji.cNazwaPliku));
+        }
     }
 }

@@ -165,15 +165,17 @@ namespace Wspolny.Logika.Konfiguracja
             // as "00:00:30".
             CzasOczekiwaniaNaPolaczenie = TimeSpan.Parse(czasOczekiwaniaNaPolaczenie.InnerText);
             XmlNode pomKP = doc.GetElementsByTagName("KonfiguracjaPolaczenia")[0];
-            string dane = String.Empty;
-            // The Oracle settings may arrive as child elements or as escaped text. InnerText
-            // unescapes the latter, so both forms give the same markup string.
-            if (pomKP.FirstChild.NodeType == XmlNodeType.Text)
-                dane = pomKP.InnerText;
-            else dane = pomKP.InnerXml;
             // For other database types KonfiguracjaPolaczenia keeps its previous value.
             if (TypBazyDanych == TypBazyDanychAgenta.Oracle)
+            {
+                string dane = String.Empty;
+                // The Oracle settings may arrive as child elements or as escaped text. InnerText
+                // unescapes the latter, so both forms give the same markup string.
+                if (pomKP.FirstChild.NodeType == XmlNodeType.Text)
+                    dane = pomKP.InnerText;
+                else dane = pomKP.InnerXml;
                 KonfiguracjaPolaczenia = SerializacjaXML.Odserializuj<KonfiguracjaPolaczeniaOracle>(dane);
+            }
         }
 
         public void WriteXml(XmlWriter writer)
