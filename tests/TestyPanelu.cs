@@ -1,7 +1,16 @@
+using System;
+using System.Collections;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.ServiceModel.Description;
+using System.Threading;
 using PanelAdmin.Logika.Diagnostyka;
+using PanelAdmin.SerwisIPC;
+using Wspolny.Komunikaty;
 using Xunit;
-using Teksty = PanelAdmin.Zasoby.Teksty;
+using ZSDKlient.Logika.IPC;
+using Teksty = PanelAdmin.Logika.Teksty;
 
 namespace Testy
 {
@@ -28,7 +37,7 @@ namespace Testy
             {
                 "Połączenie z usługą (Niepoprawny)", Teksty.SprawdzanieCzyUslugaInstal,
                 Opis(Teksty.BrakInstalUsluga), Porada(Teksty.PZainstalujUsluge),
-                "Połaczenie z agentem (Niepoprawny)", Opis(Teksty.PolBDNiepoprawne), Porada(Teksty.PPolBDNiepoprawne),
+                "Połaczenie z agentem (Niepoprawny)", Teksty.SprawdzaniePolBaza, Opis(Teksty.PolBDNiepoprawne), Porada(Teksty.PPolBDNiepoprawne),
                 "Certyfikaty (Poprawny)",
                 "Połączenie z serwerem (Niepoprawny)", Opis(Teksty.BrakPolSerwerUsluga), Porada(Teksty.PBrakPolSerwerUsluga),
                 "Zgodność wersji (Niepoprawny)", Opis(Teksty.BladOdczytBDBrakPol), Porada(Teksty.PBladOdczytBDBrakPol),
@@ -42,6 +51,51 @@ namespace Testy
                 pozycja = i + fragment.Length;
             }
             Assert.DoesNotContain(Teksty.SprawdzanieCzyUslugaUruchom, raport);
+        }
+
+        /// <summary>
+        /// Odpowiedz agenta bez wersji bazy (usluga wysyla taka, gdy tabela modulow nie ma wiersza)
+        /// na pytanie, na ktore watek diagnostyki czeka.
+        /// </summary>
+        [Fact]
+        public void RaportPoOdpowiedziAgentaBezWersjiBazy()
+        {
+            var diagnostyka = new Diagnostyka();
+            diagnostyka.OnAgentStatusChange += aStatus => { };
+            var komunikaty = (IList)typeof(Diagnostyka).GetField("fListaKomunikatow", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(diagnostyka);
+            string plik = Path.Combine(Path.GetTempPath(), "RaportBezWersjiBazy.html");
+
+            diagnostyka.UruchomDiagnostyke();
+            object pytanie = null;
+            Assert.True(SpinWait.SpinUntil(() => (pytanie = komunikaty.Cast<object>().FirstOrDefault(k => k?.GetType().Name == "AgentRaportDiagn")) != null, 2000));
+            Guid id = (Guid)pytanie.GetType().GetProperty("IDKomunikatu").GetValue(pytanie);
+            diagnostyka.PotwierdzOdebranieRaportuDiagn(new AgentRaportDiagnostycznyOdpowiedz { IdWywolania = id.ToString(), IdPD = 55, WersjaBazy = "", WersjaAgenta = "1.0.0.0", WersjaSerwera = "3.2.1", TypBazyDanych = "Oracle" });
+            diagnostyka.ZapiszDoPliku(plik);
+
+            string raport = File.ReadAllText(plik);
+            File.Delete(plik);
+            int agent = raport.IndexOf("Połaczenie z agentem (Niepoprawny)");
+            Assert.True(agent >= 0);
+            Assert.True(raport.IndexOf(Teksty.NieOdczytalBD, agent) > agent);
+        }
+
+        /// <summary>
+        /// Panel rozpoznaje blad uslugi po akcji, nazwie i przestrzeni nazw z wlasnego proxy.
+        /// </summary>
+        [Fact]
+        public void BledyKontraktuUslugiZgadzajaSieZProxyPanelu()
+        {
+            var usluga = ContractDescription.GetContract(typeof(IWCFIPC));
+            var panel = ContractDescription.GetContract(typeof(WCFIPC));
+            foreach (string operacja in new[] { "RaportDiagnostyczny", "AgentPingNowePolaczenie" })
+            {
+                FaultDescription bladUslugi = usluga.Operations.Find(operacja).Faults.Single();
+                FaultDescription bladPanelu = panel.Operations.Find(operacja).Faults.Single();
+                Assert.Equal(bladPanelu.Action, bladUslugi.Action);
+                Assert.Equal(bladPanelu.Name, bladUslugi.Name);
+                Assert.Equal(bladPanelu.Namespace, bladUslugi.Namespace);
+                Assert.Equal(bladPanelu.DetailType, bladUslugi.DetailType);
+            }
         }
 
         private static string Opis(string aTekst)

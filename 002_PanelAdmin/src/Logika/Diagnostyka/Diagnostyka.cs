@@ -16,7 +16,6 @@ using System.Runtime.CompilerServices;
 
 namespace PanelAdmin.Logika.Diagnostyka
 {
-	using Teksty = PanelAdmin.Zasoby.Teksty;
 	public class Diagnostyka
 	{
 		
@@ -173,13 +172,13 @@ namespace PanelAdmin.Logika.Diagnostyka
 				}
 				else
 				{
-					ZalogujDiagn(WlascicielZdarzenia.PolaczenieAgentaZBaza, DiagnStatus.Nieznany, TypZdarzenia.AgentOdczytBazaApt, Teksty.SprawdzanieOdczytBDZSA, DiagnStatus.Nieznany);
+					ZalogujDiagn(WlascicielZdarzenia.PolaczenieAgentaZBaza, DiagnStatus.Nieznany, TypZdarzenia.AgentOdczytBazaApt, Zasoby.Teksty.SprawdzanieOdczytBDZSA, DiagnStatus.Nieznany);
 				}
 				// The database is treated as unreadable when the agent report carried no version,
 				// even if the connection itself succeeded.
 				if (string.IsNullOrEmpty(fWersjaBazy))
 				{
-					ZalogujDiagn(WlascicielZdarzenia.PolaczenieAgentaZBaza, DiagnStatus.Nieznany, TypZdarzenia.AgentOdczytBazaApt, Teksty.NieOdczytalBD, DiagnStatus.Niepoprawny);
+					ZalogujDiagn(WlascicielZdarzenia.PolaczenieAgentaZBaza, DiagnStatus.Niepoprawny, TypZdarzenia.AgentOdczytBazaApt, Teksty.NieOdczytalBD, DiagnStatus.Niepoprawny);
 					return;
 				}
 				ZalogujDiagn(WlascicielZdarzenia.PolaczenieAgentaZBaza, DiagnStatus.Nieznany, TypZdarzenia.AgentOdczytBazaApt, Teksty.OK, DiagnStatus.Poprawny);
@@ -189,7 +188,7 @@ namespace PanelAdmin.Logika.Diagnostyka
 				}
 				else
 				{
-					ZalogujDiagn(WlascicielZdarzenia.PolaczenieAgentaZBaza, DiagnStatus.Nieznany, TypZdarzenia.AgentWersjaApt, string.Format(Teksty.WersjaZSA, RozszerzIDPD(fIdPDAgent)), DiagnStatus.Poprawny);
+					ZalogujDiagn(WlascicielZdarzenia.PolaczenieAgentaZBaza, DiagnStatus.Nieznany, TypZdarzenia.AgentWersjaApt, string.Format(Zasoby.Teksty.WersjaZSA, RozszerzIDPD(fIdPDAgent)), DiagnStatus.Poprawny);
 				}
 				ZalogujDiagn(WlascicielZdarzenia.PolaczenieAgentaZBaza, DiagnStatus.Poprawny, TypZdarzenia.AgentCzasOdp, string.Format(Teksty.CzasOdp, fCzasOdpAgenta.ToString()), DiagnStatus.Poprawny);
 				OnAgentStatusChange(true);
@@ -241,7 +240,7 @@ namespace PanelAdmin.Logika.Diagnostyka
 				}
 				else
 				{
-					text3 = Teksty.SerwerDopuszczaZSAWSieci;
+					text3 = Zasoby.Teksty.SerwerDopuszczaZSAWSieci;
 				}
 				ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Nieznany, TypZdarzenia.SerwerDopuszczaApt, text3, DiagnStatus.Poprawny);
 			}
@@ -253,7 +252,7 @@ namespace PanelAdmin.Logika.Diagnostyka
 				}
 				else
 				{
-					text3 = Teksty.SerwerNieDopuszczaZSAWSieci;
+					text3 = Zasoby.Teksty.SerwerNieDopuszczaZSAWSieci;
 				}
 				ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Niepoprawny, TypZdarzenia.SerwerDopuszczaApt, text3, DiagnStatus.Poprawny);
 				return;
@@ -286,8 +285,8 @@ namespace PanelAdmin.Logika.Diagnostyka
 				ZalogujDiagn(WlascicielZdarzenia.ZgodnoscWersji, DiagnStatus.Niepoprawny, TypZdarzenia.WersjaBazy, Teksty.BladOdczytBDBrakPol, Teksty.PBladOdczytBDBrakPol, DiagnStatus.Niepoprawny);
 				return;
 			}
-			ZalogujDiagn(WlascicielZdarzenia.ZgodnoscWersji, DiagnStatus.Nieznany, TypZdarzenia.WersjaKlienta, string.Format(Teksty.WersjaKlienta, ZSDKlient.Logika.Zasoby.Stale.NazwaSrodowiskaKlient, WersjaKlienta()), DiagnStatus.Poprawny);
-			ZalogujDiagn(WlascicielZdarzenia.ZgodnoscWersji, DiagnStatus.Poprawny, TypZdarzenia.WersjaSerwera, string.Format(Teksty.WersjaSerwera, ZSDKlient.Logika.Zasoby.Stale.NazwaSrodowiskaKlient, fWersjaSerwera), DiagnStatus.Poprawny);
+			ZalogujDiagn(WlascicielZdarzenia.ZgodnoscWersji, DiagnStatus.Nieznany, TypZdarzenia.WersjaKlienta, string.Format(Teksty.WersjaKlienta, WersjaKlienta()), DiagnStatus.Poprawny);
+			ZalogujDiagn(WlascicielZdarzenia.ZgodnoscWersji, DiagnStatus.Poprawny, TypZdarzenia.WersjaSerwera, string.Format(Teksty.WersjaSerwera, fWersjaSerwera), DiagnStatus.Poprawny);
 		}
 
 		public void UruchomDiagnostyke()
@@ -595,7 +594,7 @@ namespace PanelAdmin.Logika.Diagnostyka
 			}
 			else
 			{
-				wersjaSrodowiska.WersjaAgenta = (wersjaSrodowiska.WersjaBDPunktuDetal = Teksty.ProblemOdczytuNumeruWersji);
+				wersjaSrodowiska.WersjaAgenta = (wersjaSrodowiska.WersjaBDPunktuDetal = Zasoby.Teksty.ProblemOdczytuNumeruWersji);
 			}
 			return wersjaSrodowiska;
 		}
@@ -662,11 +661,11 @@ namespace PanelAdmin.Logika.Diagnostyka
 				string text = string.Empty;
 				if (ManagerKonfiguracji.DajInstancje().KonfigUsluga.TrybPracyZSA.ToLower() == bool.FalseString.ToLower())
 				{
-					text = Teksty.IDPktDetalicznego;
+					text = Zasoby.Teksty.IDPktDetalicznego;
 				}
 				else
 				{
-					text = Teksty.IDInstancjiZSA;
+					text = Zasoby.Teksty.IDInstancjiZSA;
 				}
 				if (OnAgentPing != null)
 				{
