@@ -321,7 +321,7 @@ namespace PanelAdmin
 
             InitializeComponent();
             LabelNazwaSrodowiska.Content = "NovaFarm";
-            Title = string.Format(Teksty.PanelAdminTekst, Teksty.NazwaAplikacji);
+            Title = string.Format(Logika.Teksty.PanelAdminTekst, Teksty.NazwaAplikacji);
 
             fMenuIkonaZasobnik = new System.Windows.Forms.ContextMenuStrip();
 
@@ -351,7 +351,7 @@ namespace PanelAdmin
             UstawIkonaZasobnik(false);
 
             fIkonaZasobnik.Visible = true;
-            fIkonaZasobnik.Text = string.Format(Teksty.NazwaUslugi, Teksty.NazwaAplikacji);
+            fIkonaZasobnik.Text = string.Format(Logika.Teksty.NazwaUslugi, Teksty.NazwaAplikacji);
             fIkonaZasobnik.ContextMenuStrip = fMenuIkonaZasobnik;
             fIkonaZasobnik.MouseDown += ((sender, e) =>
             {
@@ -1114,6 +1114,7 @@ namespace PanelAdmin
             fKonfigPanel.KonfigUsluga.AdresSerweraProxy = fManagerKonfig.KonfigUsluga.AdresSerweraProxy;
             fKonfigPanel.KonfigUsluga.LoginProxy = fManagerKonfig.KonfigUsluga.LoginProxy;
             fKonfigPanel.KonfigUsluga.HasloProxy = fManagerKonfig.KonfigUsluga.HasloProxy;
+            PassBoxHasloProxy.Password = fKonfigPanel.KonfigUsluga.HasloProxy;
             fKonfigPanel.KonfigUsluga.TrybPracyZSA = fManagerKonfig.KonfigUsluga.TrybPracyZSA;
             LabelWersjaBDPunktuDetalOpis.DataContext = this;
 
@@ -1141,6 +1142,7 @@ namespace PanelAdmin
 
             if (fKonfigPanel.KonfigUsluga.KonfigAgent.KonfiguracjaOracle != null)
                 fKonfigPanel.KonfigUsluga.KonfigAgent.KonfiguracjaOracle.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(KonfigUsluga_PropertyChanged);
+            PasswordBoxOracleHaslo.Password = fKonfigPanel.KonfigUsluga.KonfigAgent.KonfiguracjaOracle?.Haslo;
             
             // DataContext is set last, so the bindings first see the fully populated copy.
             ComboBoxPoziomLogPanel.DataContext = fKonfigPanel;
@@ -1150,6 +1152,9 @@ namespace PanelAdmin
         private void PrzypiszPolaDoKonfig()
         {
             // Called before every file save, so the file always reflects the form.
+            fKonfigPanel.KonfigUsluga.HasloProxy = PassBoxHasloProxy.Password;
+            if (fKonfigPanel.KonfigUsluga.KonfigAgent.KonfiguracjaOracle != null)
+                fKonfigPanel.KonfigUsluga.KonfigAgent.KonfiguracjaOracle.Haslo = PasswordBoxOracleHaslo.Password;
             fManagerKonfig.KonfigUsluga = fKonfigPanel.KonfigUsluga;
             fManagerKonfig.KonfigPanel = fKonfigPanel.KonfigPanel;
         }
@@ -1201,7 +1206,7 @@ namespace PanelAdmin
             if (fInformujWymRestartUslugi)
             {
                 WindowMsgBox windowMsgBox = new WindowMsgBox();
-                windowMsgBox.KomunikatDoWyswietlenia = Teksty.ZmianaPolaczeniaZBaza;
+                windowMsgBox.KomunikatDoWyswietlenia = Logika.Teksty.ZmianaPolaczeniaZBaza;
                 windowMsgBox.Owner = this;
                 windowMsgBox.ShowDialog();
                 fInformujWymRestartUslugi = false;
@@ -1518,11 +1523,11 @@ namespace PanelAdmin
             UslugaStatus status = fDiagnostyka.PobierzMitariaIDZSA();
             if (status == UslugaStatus.Zatrzymana)
             {
-                fDziennikKlienta.Dodaj(TypZdarzeniaLog.Debug, 0, Teksty.NajpierwUruchomUsluge);
+                fDziennikKlienta.Dodaj(TypZdarzeniaLog.Debug, 0, Logika.Teksty.NajpierwUruchomUsluge);
             }
             if (status == UslugaStatus.NieZainstalowana)
             {
-                fDziennikKlienta.Dodaj(TypZdarzeniaLog.Debug, 0, Teksty.NajpierwZainstalujUsluge);
+                fDziennikKlienta.Dodaj(TypZdarzeniaLog.Debug, 0, Logika.Teksty.NajpierwZainstalujUsluge);
             }
         }
 
@@ -1532,12 +1537,12 @@ namespace PanelAdmin
             {
                 // ImagePolTestSerwer uses StylStatusBool, so its DataContext must be a bool.
                 ImagePolTestSerwer.DataContext = false;
-                TextBoxKomunikatPing.Text = Teksty.NajpierwUruchomUsluge;
+                TextBoxKomunikatPing.Text = Logika.Teksty.NajpierwUruchomUsluge;
             }
             else if (fUslugaStatusMonitor.Status == UslugaStatus.NieZainstalowana)
             {
                 ImagePolTestSerwer.DataContext = false;
-                TextBoxKomunikatPing.Text = Teksty.NajpierwZainstalujUsluge;
+                TextBoxKomunikatPing.Text = Logika.Teksty.NajpierwZainstalujUsluge;
             }
             else
             {
@@ -1934,7 +1939,7 @@ namespace PanelAdmin
             if (stanUslugi == UslugaStatus.Zatrzymana || stanUslugi == UslugaStatus.NieZainstalowana)
             {
                 TextBlockTestPolZBazaWynik.Text = Teksty.PolaczenieTestoweBrakUslugi;
-                ImageAgentStatus.DataContext = DiagnStatus.Nieznany;
+                ImagePolTestPolZBazaWynik.DataContext = DiagnStatus.Nieznany;
             }
         }
 
