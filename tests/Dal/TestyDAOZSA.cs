@@ -199,21 +199,22 @@ namespace Testy.Dal
         {
             using (var dao = new DAOGrupaZSA())
             {
-                EGrupaNaglowekZSA korzen = Grupa("korzen"), dziecko = Grupa("dziecko"), usunieta = Grupa("usunieta");
+                EGrupaNaglowekZSA korzen = Grupa("korzen"), drugiKorzen = Grupa("drugi korzen"), dziecko = Grupa("dziecko"), usunieta = Grupa("usunieta");
                 dao.DodajGrupe(korzen);
+                dao.DodajGrupe(drugiKorzen);
                 dziecko.IDGRPN = korzen.ID;
                 dao.DodajGrupe(dziecko);
                 usunieta.WSKUS = 1;
                 dao.DodajGrupe(usunieta);
                 int brakujaca = usunieta.ID + 100;
                 int id = 0;
-                foreach (var (grupa, rodzaj) in new[] { (dziecko.ID, 1), (korzen.ID, 1), (dziecko.ID, 2), (brakujaca, 1), (usunieta.ID, 1), (korzen.ID, 0) })
+                foreach (var (grupa, rodzaj) in new[] { (dziecko.ID, 1), (korzen.ID, 1), (drugiKorzen.ID, 1), (dziecko.ID, 2), (brakujaca, 1), (usunieta.ID, 1), (korzen.ID, 0) })
                     dao.Session.Insert(new ESCGrupTowarowychZSA { ID = ++id, IDFIRM = cFirma, IDGRPN = grupa, RDZDN = rodzaj, DataGodzinaAktualizacji = cData.AddMinutes(id) });
                 dao.Session.Insert(new ESCGrupTowarowychZSA { ID = 0, IDFIRM = cFirma, IDGRPN = dziecko.ID, RDZDN = 2, DataGodzinaAktualizacji = cData });
 
                 Assert.True(dao.SprawdzCzySaElementyDoSychCentralnychGrupTowarowych());
                 Assert.Equal(dziecko.ID, Assert.Single(dao.PobierzGrupyDoSynchronizacjiDlaPozycji()).ID);
-                Assert.Equal(korzen.ID, Assert.Single(dao.PobierzGrupyDoSynchronizacjiDlaNaglowka()).ID);
+                Assert.Equal(new[] { korzen.ID, drugiKorzen.ID }, dao.PobierzGrupyDoSynchronizacjiDlaNaglowka().Select(g => g.ID));
                 Assert.Equal(usunieta.ID, Assert.Single(dao.PobierzGrupyDoSynchronizacjiUsuniete()).ID);
                 Assert.Equal(0L, LiczbaWKolejce(dao, brakujaca));
 

@@ -418,9 +418,9 @@ namespace Wspolny.DAL.DAO.ZSA
             {
                 var temp = DajNaglowekGrupy(schColumn.IDFIRM, schColumn.IDGRPN,true);
                 // Several queue rows can climb to the same root, so a root is added only once per
-                // IDGRPN and IDFIRM pair. The first occurrence in DataGodzinaAktualizacji order is
+                // ID and IDFIRM pair. The first occurrence in DataGodzinaAktualizacji order is
                 // the one kept.
-                if( temp!=null && !wynik.Exists(x=>x.IDGRPN==temp.IDGRPN && x.IDFIRM==temp.IDFIRM))
+                if( temp!=null && !wynik.Exists(x=>x.ID==temp.ID && x.IDFIRM==temp.IDFIRM))
                 wynik.Add(temp);
             }
             return wynik;
