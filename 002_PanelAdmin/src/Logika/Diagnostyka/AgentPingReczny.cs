@@ -54,11 +54,18 @@ namespace PanelAdmin.Logika.Diagnostyka
 						OnTimeout(new KomunikatArgs() { KomunikatID = IDKomunikatu, Wyjatek = Ex.Detail });
 						return;
 					}
+					catch (Exception)
+					{
+						// Any other failure (communication, timeout) brings no answer, so the wait
+						// below reports a timeout; the channel is dropped.
+						if (wcfClient != null)
+							wcfClient.Abort();
+					}
 					finally
 					{
-						// If the client constructor threw, wcfClient is still null here and Close
-						// throws.
-						wcfClient.Close();
+						// If the client constructor threw, wcfClient is still null here.
+						if (wcfClient != null)
+							wcfClient.Close();
 					}
 				}
 

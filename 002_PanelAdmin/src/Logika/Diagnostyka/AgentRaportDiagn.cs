@@ -47,10 +47,13 @@ namespace PanelAdmin.Logika.Diagnostyka
 						t = null;
 						return;
 					}
+					catch (Exception)
+					{
+						// Any other failure (communication, timeout) brings no answer, so the wait
+						// below reports a timeout.
+					}
 				}
 
-				// Only fault exceptions are caught; any other exception ends the thread without a
-				// timeout.
 				if (!ResetEvent.WaitOne(3000))
 				{
 					OnTimeout(new KomunikatArgs() { KomunikatID = IDKomunikatu });

@@ -21,12 +21,21 @@ namespace PanelAdmin.Logika.Diagnostyka
 			{
 				if (MonitorUslugi.DajMonitorUslugi().Status.Equals (UslugaStatus.Uruchomiona))
 				{
-					InstanceContext Context = new InstanceContext(aInstanceContextObject);
-					WCFIPCClient wcfClient = new WCFIPCClient(Context);
+					WCFIPCClient wcfClient = null;
+					try
+					{
+						InstanceContext Context = new InstanceContext(aInstanceContextObject);
+						wcfClient = new WCFIPCClient(Context);
 
-					// No exception is caught here, so a failure ends the background thread.
-					wcfClient.SprawdzMitariaIDZSA();
-					wcfClient.Close();
+						wcfClient.SprawdzMitariaIDZSA();
+						wcfClient.Close();
+					}
+					catch (Exception)
+					{
+						// A failed call brings no answer; the channel is dropped.
+						if (wcfClient != null)
+							wcfClient.Abort();
+					}
 				}
 			});
 			t.Start();

@@ -45,6 +45,13 @@ namespace PanelAdmin.Logika.Diagnostyka
 						t = null;
 						return;
 					}
+					catch (Exception)
+					{
+						// Any other failure (communication, timeout) brings no answer, so the wait
+						// below reports a timeout; the channel is dropped.
+						if (wcfClient != null)
+							wcfClient.Abort();
+					}
 					// The wait runs only when a request was sent; with the service stopped,
 					// nothing is reported.
 					if (!ResetEvent.WaitOne(3000))

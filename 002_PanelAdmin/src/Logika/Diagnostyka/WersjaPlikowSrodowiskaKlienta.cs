@@ -24,9 +24,19 @@ namespace PanelAdmin.Logika.Diagnostyka
                 {
                     if (MonitorUslugi.DajMonitorUslugi().Status == UslugaStatus.Uruchomiona)
                     {
-                        WCFIPCClient aClient = new WCFIPCClient(new InstanceContext(aInstanceContextObject));
-                        aClient.SprawdzWersjeSrodowiskaKlienckiego();
-                        aClient.Close();
+                        WCFIPCClient aClient = null;
+                        try
+                        {
+                            aClient = new WCFIPCClient(new InstanceContext(aInstanceContextObject));
+                            aClient.SprawdzWersjeSrodowiskaKlienckiego();
+                            aClient.Close();
+                        }
+                        catch (Exception)
+                        {
+                            // A failed call brings no answer; the channel is dropped.
+                            if (aClient != null)
+                                aClient.Abort();
+                        }
                     }
                 }));
             aThreadAgent.Start();
