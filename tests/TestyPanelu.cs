@@ -69,6 +69,9 @@ namespace Testy
             object pytanie = null;
             Assert.True(SpinWait.SpinUntil(() => (pytanie = komunikaty.Cast<object>().FirstOrDefault(k => k?.GetType().Name == "AgentRaportDiagn")) != null, 2000));
             Guid id = (Guid)pytanie.GetType().GetProperty("IDKomunikatu").GetValue(pytanie);
+            // Odpowiedz na obcy ping nie zwalnia watku czekajacego na raport.
+            diagnostyka.PotwierdzOdebraniePinga(new AgentPingOdpowiedz { IdWywolania = Guid.NewGuid().ToString(), IdPD = 55 });
+            Thread.Sleep(300);
             diagnostyka.PotwierdzOdebranieRaportuDiagn(new AgentRaportDiagnostycznyOdpowiedz { IdWywolania = id.ToString(), IdPD = 55, WersjaBazy = "", WersjaAgenta = "1.0.0.0", WersjaSerwera = "3.2.1", TypBazyDanych = "Oracle" });
             diagnostyka.ZapiszDoPliku(plik);
 

@@ -373,9 +373,10 @@ namespace PanelAdmin.Logika.Diagnostyka
 				fWersjaSerwera = avWersjaSerwera;
 				wcfipcclient.Close();
 			}
-			catch
+			catch (Exception ex)
 			{
 				flag = false;
+				avKomunikat = ex.Message;
 			}
 			stopwatch.Stop();
 			avCzasOdp = (double)stopwatch.ElapsedMilliseconds;
@@ -398,10 +399,11 @@ namespace PanelAdmin.Logika.Diagnostyka
 				fWersjaSerwera = avWersjaSerwera;
 				wcfipcclient.Close();
 			}
-			catch
+			catch (Exception ex)
 			{
-				// On an exception this returns early, so avCzasOdp stays empty. It is filled only
-				// after a successful ping.
+				// On an exception this returns early with its message, so avCzasOdp stays empty.
+				// It is filled only after a successful ping.
+				avOdpowiedz = ex.Message;
 				return false;
 			}
 			stopwatch.Stop();
@@ -526,12 +528,12 @@ namespace PanelAdmin.Logika.Diagnostyka
 				}
 				else if (sender is AgentRaportDiagn)
 				{
-					// Releases the waiting diagnostic thread and marks the agent as unreachable,
-					// keeping the exception for the log message.
-					fResetRaportDiagnAgent.Set();
+					// Marks the agent as unreachable, keeping the exception for the log message,
+					// then releases the waiting diagnostic thread.
 					fPolaczenieAgentBazaOK = false;
 					fIdPDAgent = null;
 					fKomunikatException = e.Wyjatek;
+					fResetRaportDiagnAgent.Set();
 					fListaKomunikatow.Remove(sender as AgentRaportDiagn);
 					OnAgentStatusChange(false);
 				}
@@ -639,10 +641,8 @@ namespace PanelAdmin.Logika.Diagnostyka
 		
 		public void PotwierdzOdebraniePinga(AgentPingOdpowiedz aAgentPingOdp)
 		{
-			// The shared report event is set before the ping is matched. Any thread waiting on a
-			// diagnostic report is therefore also released by any ping reply, even one that
-			// matches no pending message.
-			fResetRaportDiagnAgent.Set();
+			// A ping reply releases only its own ping; a thread waiting on a diagnostic report keeps
+			// waiting for the report.
 			AgentKomunikat agentKomunikat = fListaKomunikatow.Find((AgentKomunikat p) => p.IDKomunikatu.ToString().Equals(aAgentPingOdp.IdWywolania.ToString()));
 			if (agentKomunikat == null)
 			{
