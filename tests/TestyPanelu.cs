@@ -101,6 +101,37 @@ namespace Testy
             }
         }
 
+        /// <summary>
+        /// Monitor uslugi wylaczony przy zamykaniu i wlaczony znowu zglasza stan uslugi dalej.
+        /// </summary>
+        [Fact]
+        public void MonitorUslugiWlaczonyPonownieZglaszaStan()
+        {
+            var monitor = (MonitorUslugi)typeof(MonitorUslugi).GetMethod("DajMonitorUslugi", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            int zgloszenia = 0;
+            MonitorUslugi.UslugaStatusHandler liczZgloszenia = (s, a) => Interlocked.Increment(ref zgloszenia);
+            monitor.InterwalOdpytywania = 50;
+            monitor.OnUslugaStatusChange += liczZgloszenia;
+            try
+            {
+                monitor.WlaczMonitorUslugi();
+                Assert.True(SpinWait.SpinUntil(() => zgloszenia > 0, 2000));
+                monitor.WylaczMonitorUslugi();
+                Thread.Sleep(200);
+                zgloszenia = 0;
+
+                monitor.WlaczMonitorUslugi();
+
+                Assert.True(SpinWait.SpinUntil(() => zgloszenia > 0, 2000));
+            }
+            finally
+            {
+                monitor.WylaczMonitorUslugi();
+                monitor.OnUslugaStatusChange -= liczZgloszenia;
+                monitor.InterwalOdpytywania = 1000;
+            }
+        }
+
         private static string Opis(string aTekst)
         {
             return "Opis błędu: </font>" + aTekst + "</p>";

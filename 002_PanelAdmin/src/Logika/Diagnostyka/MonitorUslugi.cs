@@ -19,6 +19,7 @@ namespace PanelAdmin.Logika.Diagnostyka
         private Boolean fUruchom = true;
         private MonitorUslugaArgs args;
         private static MonitorUslugi fInstancja;
+        private static readonly Object fBlokada = new Object();
 
 
         private MonitorUslugi()
@@ -34,8 +35,7 @@ namespace PanelAdmin.Logika.Diagnostyka
 
         internal static MonitorUslugi DajMonitorUslugi()
         {
-            // Locks a new object on every call, so two threads can still each create an instance.
-            lock (new Object())
+            lock (fBlokada)
             {
                 if (fInstancja == null)
                 {
@@ -49,6 +49,7 @@ namespace PanelAdmin.Logika.Diagnostyka
         {
             if (fWatek == null)
             {
+                fUruchom = true;
                 fWatek = new Thread(new ThreadStart(Nasluch));
                 fWatek.Start();
             }
@@ -60,9 +61,9 @@ namespace PanelAdmin.Logika.Diagnostyka
             // Tells the polling loop to stop after its current sleep.
             fUruchom = false;
             WaitHandle[] aWatekKoniec= new WaitHandle[] {fWatekKoniec};
-            // Waits for the loop to end only if the service exists; otherwise the thread may still
-            // be running when fWatek is cleared.
-            if (Status != UslugaStatus.NieZainstalowana)
+            // Waits for the loop to end only if it was started and the service exists; otherwise
+            // the thread may still be running when fWatek is cleared.
+            if (fWatek != null && Status != UslugaStatus.NieZainstalowana)
             {
                 WaitHandle.WaitAll(aWatekKoniec);
             }
