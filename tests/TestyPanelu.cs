@@ -3,8 +3,10 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
 using System.ServiceModel.Description;
 using System.Threading;
+using PanelAdmin.Logika.Certyfikaty;
 using PanelAdmin.Logika.Diagnostyka;
 using PanelAdmin.SerwisIPC;
 using Wspolny.Komunikaty;
@@ -131,6 +133,45 @@ namespace Testy
                 monitor.InterwalOdpytywania = 1000;
             }
         }
+
+        /// <summary>
+        /// Plik, ktory nie jest certyfikatem serwera, nie usuwa zainstalowanego certyfikatu serwera.
+        /// </summary>
+        [Fact]
+        public void ImportZlegoPlikuZostawiaCertyfikatSerwera()
+        {
+            string serwer = Path.GetTempFileName(), inny = Path.GetTempFileName(), uszkodzony = Path.GetTempFileName();
+            File.WriteAllBytes(serwer, Convert.FromBase64String(cCertyfikatSerwera));
+            File.WriteAllBytes(inny, Convert.FromBase64String(cCertyfikatInny));
+            File.WriteAllText(uszkodzony, "to nie certyfikat");
+            var magazyn = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
+            magazyn.Open(OpenFlags.ReadWrite);
+            try
+            {
+                Assert.True(ManagerCert.ZaimportujSerwerCert(serwer));
+
+                Assert.False(ManagerCert.ZaimportujSerwerCert(inny));
+                Assert.False(ManagerCert.ZaimportujSerwerCert(uszkodzony));
+
+                var zainstalowane = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
+                zainstalowane.Open(OpenFlags.ReadOnly);
+                Assert.Equal(new X509Certificate2(serwer).Thumbprint, Assert.Single(zainstalowane.Certificates.Find(X509FindType.FindBySubjectName, "MITARIA S.A.", false).Cast<X509Certificate2>()).Thumbprint);
+                Assert.Empty(zainstalowane.Certificates.Find(X509FindType.FindBySubjectName, "Inny", false));
+                zainstalowane.Close();
+            }
+            finally
+            {
+                foreach (X509Certificate2 c in magazyn.Certificates.Find(X509FindType.FindBySubjectName, "MITARIA S.A.", false))
+                    magazyn.Remove(c);
+                magazyn.Close();
+                File.Delete(serwer);
+                File.Delete(inny);
+                File.Delete(uszkodzony);
+            }
+        }
+
+        private const string cCertyfikatSerwera = "MIIBhDCCASugAwIBAgIUXuI5pQeQYOThBiv+xxk8BVuecoAwCgYIKoZIzj0EAwIwFzEVMBMGA1UEAwwMTUlUQVJJQSBTLkEuMCAXDTI2MTIxMzIzNTM1MFoYDzIxMjYxMTE5MjM1MzUwWjAXMRUwEwYDVQQDDAxNSVRBUklBIFMuQS4wWTATBgcqhkjOPQIBBggqhkjOPQMBBwNCAATB0CdmUrIcVo+gnbh2EY5wLvlIOT0UNZ0Hi2ojMeGYOivfiFV/8vRoMStUGoapok+EuCPJVOuqtfqxtWIrcsW/o1MwUTAdBgNVHQ4EFgQUB6UPZ930KQ4YQ94BXLmdFhOSNxYwHwYDVR0jBBgwFoAUB6UPZ930KQ4YQ94BXLmdFhOSNxYwDwYDVR0TAQH/BAUwAwEB/zAKBggqhkjOPQQDAgNHADBEAiANDA6RlHxUMK7UjOMl/I1dbQcd4UrY44Tk/fxj/hItRgIgIAArWtENTddHqogaIMIjhHVkO7Qk2tEIKv6S+azvzTU=";
+        private const string cCertyfikatInny = "MIIBdjCCARugAwIBAgIUNd6JLXuj5phZ6ApszyJMFDXmRiwwCgYIKoZIzj0EAwIwDzENMAsGA1UEAwwESW5ueTAgFw0yNjEyMTMyMzUzNTBaGA8yMTI2MTExOTIzNTM1MFowDzENMAsGA1UEAwwESW5ueTBZMBMGByqGSM49AgEGCCqGSM49AwEHA0IABE5Kdy63j98C+Y0NOxBDikEAPR+6+pUtH3HAYrsgv0iq5IdLbq4rzx9KGYxrRk808YH9VI2T6w6vLugpqlpTVHGjUzBRMB0GA1UdDgQWBBQyHyu8qU85CfQ4XWCbqq1rVJF6FDAfBgNVHSMEGDAWgBQyHyu8qU85CfQ4XWCbqq1rVJF6FDAPBgNVHRMBAf8EBTADAQH/MAoGCCqGSM49BAMCA0kAMEYCIQDJW77beS2NOFXU4oW/6VUXuqj6QEaQxltUClHzDn6ogQIhAPc0S7h9JF+UlTbwN9sbfxtRF7Lh8Soal4CyqHqhFB+J";
 
         private static string Opis(string aTekst)
         {

@@ -147,18 +147,20 @@ namespace PanelAdmin.Logika.Certyfikaty
             {
                 X509Store aRootStore = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
                 aRootStore.Open(OpenFlags.ReadWrite);
-                // Existing server certificates are removed before the new file is loaded, so a bad
-                // file leaves none installed.
+                // Loading a certificate from the file; a failure here returns false.
+                X509Certificate2 aCert = new X509Certificate2(aSciezkaDoPliku);
+                // Existing server certificates are removed only once the new file has loaded with
+                // the server's subject, so a bad file leaves them installed.
+                if (!aCert.SubjectName.Name.Contains("MITARIA S.A."))
+                {
+                    aRootStore.Close();
+                    return false;
+                }
                 foreach (X509Certificate2 cert in aRootStore.Certificates.Find(X509FindType.FindBySubjectName, "MITARIA S.A.", false))
                 {
                     aRootStore.Remove(cert);
                 }
-                // Loading a certificate from the file; a failure here returns false.
-                X509Certificate2 aCert = new X509Certificate2(aSciezkaDoPliku);
-                if (aCert.SubjectName.Name.Contains("MITARIA S.A."))
-                {
-                    aRootStore.Add(aCert);
-                }
+                aRootStore.Add(aCert);
                 aRootStore.Close();
                 aRootStore = null;
                 return true;
