@@ -411,7 +411,7 @@ namespace PanelAdmin
             bool hasAdministrativeRight = pricipal.IsInRole(WindowsBuiltInRole.Administrator);
             // Without administrator rights, the panel relaunches itself with the "runas" verb. A
             // Win32Exception here means the elevation prompt was refused or failed. This instance
-            // closes in both cases.
+            // closes in both cases, before its monitors and diagnostics are set up.
             if (!hasAdministrativeRight)
             {
                 ProcessStartInfo processInfo = new ProcessStartInfo();
@@ -426,6 +426,7 @@ namespace PanelAdmin
                     MessageBox.Show("Aplikacja wymaga pełnych praw dostępu", "Informacja", MessageBoxButton.OK, MessageBoxImage.Information);
                 }
                 Application.Current.MainWindow.Close();
+                return;
             }
 
             fUslugaStatusMonitor = MonitorUslugi.DajMonitorUslugi();
@@ -511,6 +512,12 @@ namespace PanelAdmin
         /// </summary>
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            // A window closed from Window_Loaded before its diagnostics exist (no administrator
+            // rights) has nothing to save or stop, so it closes without asking.
+            if (fDiagnostyka == null)
+            {
+                return;
+            }
             WynikZapis zapisKonfig = WyswietlOknoZapisKonfig();
 
             if (!zapisKonfig.Equals(WynikZapis.WrocDoKonfig))
@@ -1502,6 +1509,11 @@ namespace PanelAdmin
                         
                         FirePropertyChanged("fKonfigPanel");
                     }
+                }
+                else
+                {
+                    PanelOracle.Visibility = System.Windows.Visibility.Collapsed;
+                    PanelFirebird.Visibility = System.Windows.Visibility.Visible;
                 }
 
                 // Clears the previous test result, since it belonged to the previous database
