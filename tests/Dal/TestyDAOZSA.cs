@@ -201,6 +201,8 @@ namespace Testy.Dal
             {
                 EGrupaNaglowekZSA korzen = Grupa("korzen"), drugiKorzen = Grupa("drugi korzen"), dziecko = Grupa("dziecko"), usunieta = Grupa("usunieta");
                 dao.DodajGrupe(korzen);
+                drugiKorzen.IDSystemu = 5;
+                drugiKorzen.IDZewn = 900;
                 dao.DodajGrupe(drugiKorzen);
                 dziecko.IDGRPN = korzen.ID;
                 dao.DodajGrupe(dziecko);
@@ -220,6 +222,10 @@ namespace Testy.Dal
 
                 dao.UsunPozycjeDoSynchronizacji(korzen.ID, 21);
                 Assert.Equal(0L, LiczbaWKolejce(dao, korzen.ID));
+                Assert.Equal(3L, LiczbaWKolejce(dao, dziecko.ID));
+                // Inny system podaje identyfikator zewnetrzny, a kolejka czysci sie po naglowku.
+                dao.UsunPozycjeDoSynchronizacji(900, 5);
+                Assert.Equal(0L, LiczbaWKolejce(dao, drugiKorzen.ID));
                 Assert.Equal(3L, LiczbaWKolejce(dao, dziecko.ID));
             }
         }

@@ -524,10 +524,9 @@ namespace Wspolny.DAL.DAO.ZSA
                 foreach (var grpn in queryGRPN.List<EGrupaNaglowekZSA>())
                 {
                     int idGrupyN = 0;
-                    // For system 65, the queue is cleared by the header's own ID. For any other
-                    // system, the ID passed in is used. For a system other than 21 that ID is the
-                    // external one, so it can differ from the header's ID.
-                    if (aIdSystemu == 65)
+                    // The queue is cleared by the header's own ID. For system 21 that is the ID
+                    // passed in; for any other system the ID passed in is the external one.
+                    if (aIdSystemu != 21)
                     {
                         if(grpn!=null)
                             idGrupyN = grpn.ID;
