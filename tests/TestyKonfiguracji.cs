@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Wspolny.DAL;
 using Wspolny.Logika.Konfiguracja;
@@ -38,6 +39,24 @@ namespace Testy
             Assert.Equal(TimeSpan.FromSeconds(30), agent.CzasOczekiwaniaNaPolaczenie);
             Assert.Equal("h;x", agent.KonfiguracjaOracle.Haslo);
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ManagerKonfiguracji.cNazwaPliku));
+        }
+
+        /// <summary>
+        /// Zmiana w przypisanym agencie dochodzi do sluchaczy konfiguracji uslugi, a zdarzenie
+        /// przypisania widzi juz nowego agenta.
+        /// </summary>
+        [Fact]
+        public void ZmianaAgentaDochodziDoSluchaczyUslugi()
+        {
+            var usluga = ManagerKonfiguracji.DajInstancje().KonfigUsluga;
+            var agent = new KonfiguracjaAgent();
+            var zmiany = new List<string>();
+            usluga.PropertyChanged += (s, e) => zmiany.Add(e.PropertyName + (e.PropertyName == "KonfigAgent" && usluga.KonfigAgent == agent ? " nowy" : ""));
+
+            usluga.KonfigAgent = agent;
+            agent.IdAgenta = 3;
+
+            Assert.Equal(new[] { "KonfigAgent nowy", "IdAgenta" }, zmiany);
         }
 
         [Fact]

@@ -372,8 +372,8 @@ namespace Wspolny.Logika.Konfiguracja
             get { return fSciezkaKatalWym; }
             set
             {
-                OnPropertyChanged("SciezkaKatalWym");
                 fSciezkaKatalWym = value;
+                OnPropertyChanged("SciezkaKatalWym");
             }
         }
 
@@ -527,7 +527,7 @@ namespace Wspolny.Logika.Konfiguracja
         public string IloscWKomunikacie
         {
             get { return fIloscWKomunikacie; }
-            set { fIloscWKomunikacie = value; }
+            set { fIloscWKomunikacie = value; OnPropertyChanged("IloscWKomunikacie"); }
         }
 
         /// <summary>
@@ -561,7 +561,13 @@ namespace Wspolny.Logika.Konfiguracja
         public KonfiguracjaAgent KonfigAgent
         {
             get { return fKonfigAgent; }
-            set { OnPropertyChanged("KonfigAgent"); fKonfigAgent = value; }
+            set
+            {
+                fKonfigAgent = value;
+                if (fKonfigAgent != null)
+                    fKonfigAgent.PropertyChanged += KonfigAgent_PropertyChanged;
+                OnPropertyChanged("KonfigAgent");
+            }
         }
     }
 }
