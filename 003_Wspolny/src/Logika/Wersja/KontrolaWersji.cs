@@ -46,7 +46,8 @@ namespace Wspolny.Logika.Wersja
                                        .ThenByDescending(w => w.Revision)
                                        .FirstOrDefault();
 
-            return najwyzszaWersja.ToString();
+            // No listed file found gives no version.
+            return najwyzszaWersja?.ToString();
         }
 
         public static WersjaPlikowSrodowiska DajWersjePlikowSrodowiska()
@@ -85,7 +86,7 @@ namespace Wspolny.Logika.Wersja
             Version.TryParse(wersja1, out versja1);
             Version versja2 = new Version();
             Version.TryParse(wersja2, out versja2);
-            return DajWyzsza(versja1, versja2).ToString();
+            return DajWyzsza(versja1, versja2)?.ToString();
         }
 
         public static Version DajWyzsza(Version wersja1, Version wersja2)

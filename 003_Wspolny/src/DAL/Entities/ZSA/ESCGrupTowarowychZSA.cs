@@ -31,8 +31,9 @@ namespace Wspolny.DAL.Entities.ZSA
         public override int GetHashCode()
         {
             // Multiplication binds tighter than ^, so this computes ((typeHash * 31) ^ ID) * 31 ^
-            // IDFIRM. Including the runtime type ties the hash to the exact class.
-            return (GetType().GetHashCode() * 31 ^ ID.GetHashCode()) * 31 ^ IDFIRM.GetHashCode(); 
+            // IDFIRM. The declared class is hashed, not the runtime one, so a lazy proxy hashes as
+            // the loaded instance it equals.
+            return (typeof(ESCGrupTowarowychZSA).GetHashCode() * 31 ^ ID.GetHashCode()) * 31 ^ IDFIRM.GetHashCode(); 
         }
         public ESCGrupTowarowychZSA(){}
     }
