@@ -148,8 +148,8 @@ namespace Wspolny.DAL
     }
 
     /// <summary>
-    /// Touching SessionFactory builds it if needed. Listeners set on the configuration afterwards
-    /// only reach factories built from it later.
+    /// Touching SessionFactory builds it if needed. The built factory keeps the configuration's own
+    /// listener set, so a listener set here reaches the sessions opened afterwards.
     /// </summary>
     public static void SetPreInsertEventInterceptor(IPreInsertEventListener listener)
     {
