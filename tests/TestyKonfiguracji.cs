@@ -54,9 +54,10 @@ namespace Testy
             usluga.PropertyChanged += (s, e) => zmiany.Add(e.PropertyName + (e.PropertyName == "KonfigAgent" && usluga.KonfigAgent == agent ? " nowy" : ""));
 
             usluga.KonfigAgent = agent;
+            usluga.KonfigAgent = agent;
             agent.IdAgenta = 3;
 
-            Assert.Equal(new[] { "KonfigAgent nowy", "IdAgenta" }, zmiany);
+            Assert.Equal(new[] { "KonfigAgent nowy", "KonfigAgent nowy", "IdAgenta" }, zmiany);
         }
 
         [Fact]

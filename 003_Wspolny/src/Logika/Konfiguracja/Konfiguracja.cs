@@ -563,6 +563,9 @@ namespace Wspolny.Logika.Konfiguracja
             get { return fKonfigAgent; }
             set
             {
+                // Only the assigned agent's changes are relayed, each once.
+                if (fKonfigAgent != null)
+                    fKonfigAgent.PropertyChanged -= KonfigAgent_PropertyChanged;
                 fKonfigAgent = value;
                 if (fKonfigAgent != null)
                     fKonfigAgent.PropertyChanged += KonfigAgent_PropertyChanged;
