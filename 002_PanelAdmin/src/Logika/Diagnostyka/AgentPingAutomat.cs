@@ -65,11 +65,11 @@ namespace PanelAdmin.Logika.Diagnostyka
 					}
 				// Each round waits at most three seconds for the answer before reporting a
 				// timeout.
-				if (!ResetEvent.WaitOne(3000))
+				if (!ResetEvent.WaitOne(Stale.TimeoutAgentPingMs))
 					{
 						OnTimeout(new KomunikatArgs() { KomunikatID = IDKomunikatu });
 					}
-				} while (!fAutoResetNastepnyPing.WaitOne(6000));
+				} while (!fAutoResetNastepnyPing.WaitOne(Stale.NastepnyPingDoAgenta));
 			});
 
 			t.Start();

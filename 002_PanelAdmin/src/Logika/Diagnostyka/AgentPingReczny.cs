@@ -71,7 +71,7 @@ namespace PanelAdmin.Logika.Diagnostyka
 
 				// With the service stopped, no ping is sent, so this always ends in a timeout
 				// after three seconds.
-				if (!ResetEvent.WaitOne(3000))
+				if (!ResetEvent.WaitOne(Stale.TimeoutAgentPingMs))
 				{
 					OnTimeout(new KomunikatArgs() { KomunikatID = IDKomunikatu });
 					t = null;
