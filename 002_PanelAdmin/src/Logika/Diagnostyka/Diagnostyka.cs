@@ -221,40 +221,40 @@ namespace PanelAdmin.Logika.Diagnostyka
 				ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Niepoprawny, TypZdarzenia.PolaczenieSerwer, Teksty.BrakPolSerwerUsluga, Teksty.PBrakPolSerwerUsluga, DiagnStatus.Niepoprawny);
 				return;
 			}
-			double num;
-			bool flag;
-			string text = "";
-			string text2 = "";
-			string text3 = "";
-			if (!PingSerwer(out num, out flag, out text, out text2))
+			double czasOdp;
+			bool serwerDopuszczaApteke;
+			string komunikat = "";
+			string wersjaSerwera = "";
+			string komunikatDopuszczenia = "";
+			if (!PingSerwer(out czasOdp, out serwerDopuszczaApteke, out komunikat, out wersjaSerwera))
 			{
-				ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Niepoprawny, TypZdarzenia.PolaczenieSerwer, text, KonwerterZasobow.PoprawCRLF(Teksty.PBrakPolSerwer), DiagnStatus.Niepoprawny);
+				ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Niepoprawny, TypZdarzenia.PolaczenieSerwer, komunikat, KonwerterZasobow.PoprawCRLF(Teksty.PBrakPolSerwer), DiagnStatus.Niepoprawny);
 				return;
 			}
 			ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Nieznany, TypZdarzenia.PolaczenieSerwer, Teksty.OK, DiagnStatus.Poprawny);
-			if (flag)
+			if (serwerDopuszczaApteke)
 			{
 				if (ManagerKonfiguracji.DajInstancje().KonfigUsluga.TrybPracyZSA.ToLower() == bool.FalseString.ToLower())
 				{
-					text3 = Teksty.SerwerDopuszczaAptWsieci;
+					komunikatDopuszczenia = Teksty.SerwerDopuszczaAptWsieci;
 				}
 				else
 				{
-					text3 = Zasoby.Teksty.SerwerDopuszczaZSAWSieci;
+					komunikatDopuszczenia = Zasoby.Teksty.SerwerDopuszczaZSAWSieci;
 				}
-				ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Nieznany, TypZdarzenia.SerwerDopuszczaApt, text3, DiagnStatus.Poprawny);
+				ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Nieznany, TypZdarzenia.SerwerDopuszczaApt, komunikatDopuszczenia, DiagnStatus.Poprawny);
 			}
 			else
 			{
 				if (ManagerKonfiguracji.DajInstancje().KonfigUsluga.TrybPracyZSA.ToLower() == bool.FalseString.ToLower())
 				{
-					text3 = Teksty.SerwerNiedopuszczaAptWsieci;
+					komunikatDopuszczenia = Teksty.SerwerNiedopuszczaAptWsieci;
 				}
 				else
 				{
-					text3 = Zasoby.Teksty.SerwerNieDopuszczaZSAWSieci;
+					komunikatDopuszczenia = Zasoby.Teksty.SerwerNieDopuszczaZSAWSieci;
 				}
-				ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Niepoprawny, TypZdarzenia.SerwerDopuszczaApt, text3, DiagnStatus.Poprawny);
+				ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Niepoprawny, TypZdarzenia.SerwerDopuszczaApt, komunikatDopuszczenia, DiagnStatus.Poprawny);
 				return;
 			}
 			// When the agent link works, only the response time is logged and command processing
@@ -262,10 +262,10 @@ namespace PanelAdmin.Logika.Diagnostyka
 			// processed without the agent.
 			if (fPolaczenieAgentBazaOK)
 			{
-				ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Poprawny, TypZdarzenia.SerwerCzasOdp, string.Format(Teksty.CzasOdpSerwer, num), DiagnStatus.Poprawny);
+				ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Poprawny, TypZdarzenia.SerwerCzasOdp, string.Format(Teksty.CzasOdpSerwer, czasOdp), DiagnStatus.Poprawny);
 				return;
 			}
-			ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Nieznany, TypZdarzenia.SerwerCzasOdp, string.Format(Teksty.CzasOdpSerwer, num), DiagnStatus.Poprawny);
+			ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Nieznany, TypZdarzenia.SerwerCzasOdp, string.Format(Teksty.CzasOdpSerwer, czasOdp), DiagnStatus.Poprawny);
 			ZalogujDiagn(WlascicielZdarzenia.PolaczenieZSerwerem, DiagnStatus.Nieznany, TypZdarzenia.SerwerPrzetwarzaniePolecen, Teksty.SprawdzeniePopKomSerwer, DiagnStatus.Nieznany);
 			if (!fPolaczenieAgentBazaOK)
 			{
@@ -363,30 +363,30 @@ namespace PanelAdmin.Logika.Diagnostyka
 			avSerwerDopuszczaApteke = false;
 			avKomunikat = string.Empty;
 			avWersjaSerwera = "-";
-			bool flag;
+			bool pingUdany;
 			Stopwatch stopwatch = new Stopwatch();
 			stopwatch.Start();
 			try
 			{
-				WCFIPCClient wcfipcclient = new WCFIPCClient(new System.ServiceModel.InstanceContext(InstanceContextObiektIPC));
-				flag = wcfipcclient.SerwerPing(out avKomunikat, out avWersjaSerwera, out avSerwerDopuszczaApteke);
+				WCFIPCClient wcfClient = new WCFIPCClient(new System.ServiceModel.InstanceContext(InstanceContextObiektIPC));
+				pingUdany = wcfClient.SerwerPing(out avKomunikat, out avWersjaSerwera, out avSerwerDopuszczaApteke);
 				fWersjaSerwera = avWersjaSerwera;
-				wcfipcclient.Close();
+				wcfClient.Close();
 			}
 			catch (Exception ex)
 			{
-				flag = false;
+				pingUdany = false;
 				avKomunikat = ex.Message;
 			}
 			stopwatch.Stop();
 			avCzasOdp = (double)stopwatch.ElapsedMilliseconds;
-			return flag;
+			return pingUdany;
 		}
 
 		
 		public bool PingSerwer(out string avOdpowiedz, out string avWersjaSerwera, out string avCzasOdp, string aAdresSerwera, bool aWymagaProxy, string aAdresSerweraProxy, string aProxyLogin, string aProxyHaslo)
 		{
-			bool flag = false;
+			bool pingUdany = false;
 			avOdpowiedz = "";
 			avWersjaSerwera = "-";
 			avCzasOdp = "";
@@ -394,10 +394,10 @@ namespace PanelAdmin.Logika.Diagnostyka
 			stopwatch.Start();
 			try
 			{
-				WCFIPCClient wcfipcclient = new WCFIPCClient(new System.ServiceModel.InstanceContext(InstanceContextObiektIPC));
-				flag = wcfipcclient.SerwerPingNowePolaczenie(out avOdpowiedz, out avWersjaSerwera, aAdresSerwera, aWymagaProxy, aAdresSerweraProxy, aProxyLogin, aProxyHaslo);
+				WCFIPCClient wcfClient = new WCFIPCClient(new System.ServiceModel.InstanceContext(InstanceContextObiektIPC));
+				pingUdany = wcfClient.SerwerPingNowePolaczenie(out avOdpowiedz, out avWersjaSerwera, aAdresSerwera, aWymagaProxy, aAdresSerweraProxy, aProxyLogin, aProxyHaslo);
 				fWersjaSerwera = avWersjaSerwera;
-				wcfipcclient.Close();
+				wcfClient.Close();
 			}
 			catch (Exception ex)
 			{
@@ -407,11 +407,11 @@ namespace PanelAdmin.Logika.Diagnostyka
 				return false;
 			}
 			stopwatch.Stop();
-			if (flag)
+			if (pingUdany)
 			{
 				avCzasOdp = stopwatch.ElapsedMilliseconds.ToString();
 			}
-			return flag;
+			return pingUdany;
 		}
 
 		
@@ -604,12 +604,12 @@ namespace PanelAdmin.Logika.Diagnostyka
 		
 		private string DajWersjeAssembly()
 		{
-			string text = string.Empty;
+			string wersjaPliku = string.Empty;
 			Assembly executingAssembly = Assembly.GetExecutingAssembly();
-			text = FileVersionInfo.GetVersionInfo(executingAssembly.Location).FileVersion;
-			string[] array = executingAssembly.FullName.Split(',')[1].Remove(0, 8).Split('.');
-			string text2 = array[array.Length - 1];
-			return string.Format("{0} (wydanie {1})", text, text2);
+			wersjaPliku = FileVersionInfo.GetVersionInfo(executingAssembly.Location).FileVersion;
+			string[] czesciWersji = executingAssembly.FullName.Split(',')[1].Remove(0, 8).Split('.');
+			string wydanie = czesciWersji[czesciWersji.Length - 1];
+			return string.Format("{0} (wydanie {1})", wersjaPliku, wydanie);
 		}
 
 		
@@ -628,7 +628,7 @@ namespace PanelAdmin.Logika.Diagnostyka
 			// Elapsed time from send to receipt, truncated to whole milliseconds. For example,
 			// 152.8 ms is stored as 152.
 			fCzasOdpAgenta = (double)((int)DateTime.Now.Subtract(agentKomunikat.DataWyslania).TotalMilliseconds);
-			fIdPDAgent = new int?(aAgentRaportDiagn.IdPD);
+			fIdPDAgent = aAgentRaportDiagn.IdPD;
 			fTypBazyDanych = aAgentRaportDiagn.TypBazyDanych;
 			fWersjaAgenta = aAgentRaportDiagn.WersjaAgenta;
 			fWersjaBazy = aAgentRaportDiagn.WersjaBazy;
@@ -658,21 +658,21 @@ namespace PanelAdmin.Logika.Diagnostyka
 					fSprawdzCertyfikaty = false;
 					return;
 				}
-				string text = string.Empty;
+				string etykietaID = string.Empty;
 				if (ManagerKonfiguracji.DajInstancje().KonfigUsluga.TrybPracyZSA.ToLower() == bool.FalseString.ToLower())
 				{
-					text = Zasoby.Teksty.IDPktDetalicznego;
+					etykietaID = Zasoby.Teksty.IDPktDetalicznego;
 				}
 				else
 				{
-					text = Zasoby.Teksty.IDInstancjiZSA;
+					etykietaID = Zasoby.Teksty.IDInstancjiZSA;
 				}
 				if (OnAgentPing != null)
 				{
 					OnAgentPing(new PingAgentArgs
 					{
 						CzasOdpowiedzi = string.Format("{0:0}", DateTime.Now.Subtract(agentKomunikat.DataWyslania).TotalMilliseconds),
-						Status = text + RozszerzIDPD(new int?(aAgentPingOdp.IdPD)) + Environment.NewLine + string.Format(Teksty.WersjaBD, aAgentPingOdp.WersjaBazy),
+						Status = etykietaID + RozszerzIDPD(aAgentPingOdp.IdPD) + Environment.NewLine + string.Format(Teksty.WersjaBD, aAgentPingOdp.WersjaBazy),
 						PolaczenieUdane = true
 					});
 				}
@@ -730,8 +730,7 @@ namespace PanelAdmin.Logika.Diagnostyka
 				}
 				if (aListaCertKlient.Count > 1)
 				{
-					KlientCertNfo klientCertNfo2 = klientCertNfo;
-					klientCertNfo2.Informacja = klientCertNfo2.Informacja + "\r\n" + Teksty.InstalWiecejNizJedenCertKlient + Teksty.PInstalWiecejNizJedenCertKlient;
+					klientCertNfo.Informacja = klientCertNfo.Informacja + "\r\n" + Teksty.InstalWiecejNizJedenCertKlient + Teksty.PInstalWiecejNizJedenCertKlient;
 				}
 				certyfikatyKlienta.Certyfikaty.Add(klientCertNfo);
 				certyfikatyKlienta.CertPoprawne &= klientCertNfo.Poprawny;
@@ -754,14 +753,14 @@ namespace PanelAdmin.Logika.Diagnostyka
 			{
 				return "";
 			}
-			string text = "";
-			text = aIDPD.ToString();
-			int length = text.Length;
+			string idPD = "";
+			idPD = aIDPD.ToString();
+			int length = idPD.Length;
 			for (int i = 0; i < 6 - length; i++)
 			{
-				text = text.Insert(0, "0");
+				idPD = idPD.Insert(0, "0");
 			}
-			return text;
+			return idPD;
 		}
 
 		public void ZapiszDoPliku(string aSciezkaDoPliku)

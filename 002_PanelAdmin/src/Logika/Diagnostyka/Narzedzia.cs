@@ -13,18 +13,18 @@ namespace PanelAdmin.Logika.Diagnostyka
     {
         public void ZainstalujUsluge()
         {
-            string aSciezkaDoBibliotekiDLL = Process.GetCurrentProcess().MainModule.FileName;
-            aSciezkaDoBibliotekiDLL = Path.GetDirectoryName(aSciezkaDoBibliotekiDLL);
+            string aSciezkaDoUslugi = Process.GetCurrentProcess().MainModule.FileName;
+            aSciezkaDoUslugi = Path.GetDirectoryName(aSciezkaDoUslugi);
             // The service executable must sit in the same folder as the running program.
-            aSciezkaDoBibliotekiDLL = aSciezkaDoBibliotekiDLL + "\\ZSDUsluga.exe";
+            aSciezkaDoUslugi = aSciezkaDoUslugi + "\\ZSDUsluga.exe";
             var processInstaller = new ServiceProcessInstaller();
             processInstaller.Account = ServiceAccount.LocalSystem;
 
             var serviceInstaller = new ServiceInstaller();
             var installContext = new InstallContext();
             // The installer reads the service binary path from the assemblypath parameter.
-            aSciezkaDoBibliotekiDLL = string.Format("/assemblypath={0}", aSciezkaDoBibliotekiDLL);
-            string[] aParametr = new string[] {aSciezkaDoBibliotekiDLL};
+            aSciezkaDoUslugi = string.Format("/assemblypath={0}", aSciezkaDoUslugi);
+            string[] aParametr = new string[] {aSciezkaDoUslugi};
             installContext = new InstallContext("", aParametr);
             
 

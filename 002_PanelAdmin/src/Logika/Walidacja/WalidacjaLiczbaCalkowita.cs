@@ -25,10 +25,10 @@ namespace PanelAdmin.Logika.Walidacja
         public override ValidationResult Validate(object value, CultureInfo cultureInfo)
         {
             ValidationResult result = new ValidationResult(true, null);
-            int zmienna;
+            int liczba;
             // Parses with the current culture. A sign and surrounding spaces are accepted, but
             // decimals and thousands separators are not.
-            if (!Int32.TryParse(value.ToString(), out zmienna))
+            if (!Int32.TryParse(value.ToString(), out liczba))
             {
                 result = new ValidationResult(false, "Wprowadzona wartość nie jest liczbą");
                 return result;
@@ -37,10 +37,10 @@ namespace PanelAdmin.Logika.Walidacja
             // with neither bound set accepts only 0.
             if ((fMinWartosc != -1) && (fMaxWartosc != -1))
             {
-                if (zmienna < MinWartosc) result = new ValidationResult(false, "Minimalna wartość: " + MinWartosc.ToString());
+                if (liczba < MinWartosc) result = new ValidationResult(false, "Minimalna wartość: " + MinWartosc.ToString());
                 // Runs after the minimum check, so when both fail the maximum message is the one
                 // reported.
-                if (zmienna > MaxWartosc) result = new ValidationResult(false, "Maksymalna wartość: " + MaxWartosc.ToString());
+                if (liczba > MaxWartosc) result = new ValidationResult(false, "Maksymalna wartość: " + MaxWartosc.ToString());
             }
             return result;
         }
