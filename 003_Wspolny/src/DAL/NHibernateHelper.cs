@@ -126,8 +126,7 @@ namespace Wspolny.DAL
         }
 
         string trescKomunikatuDoLogu = "Konfiguracja: {0}";
-        var connProv = TypBazy;
-        string.Format(trescKomunikatuDoLogu, connProv.ToString());
+        string.Format(trescKomunikatuDoLogu, TypBazy.ToString());
 
         fDziennik = ManagerDziennikow.DajDziennikKlienta();
 

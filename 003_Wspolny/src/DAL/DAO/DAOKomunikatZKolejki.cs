@@ -74,9 +74,8 @@ namespace Wspolny.DAL.DAO
             try
             {
                 // The enum is sent as its integer value, matching the numeric WejWyj column.
-                int kierunekOp = (int)kierunek;
                 rozmiar = Session.CreateQuery(fZapytanieHQL)
-                    .SetInt32("kierunek", kierunekOp)
+                    .SetInt32("kierunek", (int)kierunek)
                     .SetMaxResults(1).UniqueResult<long>();
             }
             catch

@@ -142,17 +142,17 @@ namespace Wspolny.DAL.DAO.ZSA
 
         public EGrupaPozycjaZSA DajPozycjeGrupy(int aIDGrupy, int? aIDTowaruLok, int aIDTowaruCKT)
         {
-            NHibernate.Criterion.ICriterion cryterium2 = Restrictions.Eq("IDTowaruCKT", aIDTowaruCKT);
+            NHibernate.Criterion.ICriterion cryteriumTowaruCKT = Restrictions.Eq("IDTowaruCKT", aIDTowaruCKT);
             // This OR is used only when a local ID is given. Without one, the match is on
             // IDTowaruCKT alone, so an IS NULL comparison on IDTowaruLokalnego is never added.
             // When both IDs are given, either one can match, and the first row returned wins.
-            NHibernate.Criterion.ICriterion cryterium = Restrictions.Or(Restrictions.Eq("IDTowaruLokalnego", aIDTowaruLok), cryterium2);
-            NHibernate.Criterion.ICriterion cryterium1 = Restrictions.Eq("IDNaglowka", aIDGrupy);
+            NHibernate.Criterion.ICriterion cryteriumTowaru = Restrictions.Or(Restrictions.Eq("IDTowaruLokalnego", aIDTowaruLok), cryteriumTowaruCKT);
+            NHibernate.Criterion.ICriterion cryteriumGrupy = Restrictions.Eq("IDNaglowka", aIDGrupy);
             ICriterion cryteriumFinal = null;
             if (aIDTowaruLok.HasValue)
-                cryteriumFinal = Restrictions.And(cryterium1, cryterium);
+                cryteriumFinal = Restrictions.And(cryteriumGrupy, cryteriumTowaru);
             else
-                cryteriumFinal = Restrictions.And(cryterium1, cryterium2);
+                cryteriumFinal = Restrictions.And(cryteriumGrupy, cryteriumTowaruCKT);
             var crit = Session.CreateCriteria<EGrupaPozycjaZSA>();
             crit.Add(cryteriumFinal);
             return crit.List<EGrupaPozycjaZSA>().FirstOrDefault();

@@ -21,7 +21,7 @@ namespace Wspolny.DAL.DAO.ZSA
                     .SetMaxResults(1)
                     .UniqueResult<EInfoZSA>();
                 
-                String wersja = (String)Session.CreateQuery("select m.Wersja from EWersjeModulow as m where m.Modul =:modul")
+                String wersja = Session.CreateQuery("select m.Wersja from EWersjeModulow as m where m.Modul =:modul")
                                     .SetString("modul","NETPLUS.EXE")
                                     .SetMaxResults(1)
                                     .UniqueResult<String>();

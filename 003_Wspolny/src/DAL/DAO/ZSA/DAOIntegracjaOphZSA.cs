@@ -13,23 +13,23 @@ namespace Wspolny.DAL.DAO.ZSA
         {
             try
             {
-                IntegracjaOphDTO integracjaOph = ((IQuery)Session.CreateSQLQuery("SELECT ICKT, ICGT, SYNCH,IDOPH,PASW FROM INT_OPH"))
+                IntegracjaOphDTO integracjaOph = Session.CreateSQLQuery("SELECT ICKT, ICGT, SYNCH,IDOPH,PASW FROM INT_OPH")
                     .SetResultTransformer(NHibernate.Transform.Transformers.AliasToBean<IntegracjaOphDTO>())
                     .UniqueResult<IntegracjaOphDTO>();
                 // When INT_OPH has no row, a default one is inserted and read back, so callers
                 // always get a DTO unless the insert fails.
                 if (integracjaOph == null)
                 {                    
-                    ((IQuery)Session.CreateSQLQuery("INSERT INTO int_oph (ICKT,ICGT,ICKD,ICGD, NOPRU, OPOPH, WERKL) VALUES (0,0,0,0, 0, '_NO_DZNK_', 1)")).ExecuteUpdate();
+                    Session.CreateSQLQuery("INSERT INTO int_oph (ICKT,ICGT,ICKD,ICGD, NOPRU, OPOPH, WERKL) VALUES (0,0,0,0, 0, '_NO_DZNK_', 1)").ExecuteUpdate();
                     // This re-read selects only ICKT, ICGT and SYNCH, so IDOPH and PASW stay at
                     // their defaults on a freshly created row.
-                    integracjaOph = ((IQuery)Session.CreateSQLQuery("SELECT ICKT, ICGT, SYNCH FROM INT_OPH"))
+                    integracjaOph = Session.CreateSQLQuery("SELECT ICKT, ICGT, SYNCH FROM INT_OPH")
                     .SetResultTransformer(NHibernate.Transform.Transformers.AliasToBean<IntegracjaOphDTO>())
                     .UniqueResult<IntegracjaOphDTO>();
                 }
                 else
                 {
-                    ((IQuery)Session.CreateSQLQuery("update int_oph set NOPRM=0, OPOPH='_NO_DZNK_', WERKL=1")).ExecuteUpdate();
+                    Session.CreateSQLQuery("update int_oph set NOPRM=0, OPOPH='_NO_DZNK_', WERKL=1").ExecuteUpdate();
                 }
                 return integracjaOph;
             }
@@ -47,7 +47,7 @@ namespace Wspolny.DAL.DAO.ZSA
         /// </summary>
         public Decimal PobierzNumerSekwencji()
         {            
-            IntegracjaOphDTO integracjaOph = ((IQuery)Session.CreateSQLQuery("SELECT WERKC FROM INT_OPH"))
+            IntegracjaOphDTO integracjaOph = Session.CreateSQLQuery("SELECT WERKC FROM INT_OPH")
                     .SetResultTransformer(NHibernate.Transform.Transformers.AliasToBean<IntegracjaOphDTO>())
                     .UniqueResult<IntegracjaOphDTO>();
             
@@ -59,12 +59,12 @@ namespace Wspolny.DAL.DAO.ZSA
         /// </summary>
         public void AktualizujNrSekwencji(Decimal numerSekwencji)
         {
-            ((IQuery)Session.CreateSQLQuery("UPDATE INT_OPH SET WERKC=:WERKC")).SetDecimal("WERKC", numerSekwencji).ExecuteUpdate();
+            Session.CreateSQLQuery("UPDATE INT_OPH SET WERKC=:WERKC").SetDecimal("WERKC", numerSekwencji).ExecuteUpdate();
         }
 
         public void ZerujParametrSynch()
         {
-            ((IQuery)Session.CreateSQLQuery("UPDATE INT_OPH SET SYNCH=0")).ExecuteUpdate();
+            Session.CreateSQLQuery("UPDATE INT_OPH SET SYNCH=0").ExecuteUpdate();
         }        
     }
 }

@@ -199,13 +199,13 @@ namespace Wspolny.DAL.DAO.ZSA
         public int StartZapiszTowar()
         {
             int seqVal = DajWartoscSekwencjiOracle("ID_HSZM");
-            ((IQuery)Session.CreateSQLQuery(String.Format("INSERT INTO PHSZ(IDOPER, IDUSER, MCHZ) VALUES({0}, 0, 16)", seqVal))).ExecuteUpdate();
+            Session.CreateSQLQuery(String.Format("INSERT INTO PHSZ(IDOPER, IDUSER, MCHZ) VALUES({0}, 0, 16)", seqVal)).ExecuteUpdate();
             return seqVal;
         }
 
         public void StopZapiszTowar(int seqVal)
         {
-            ((IQuery)Session.CreateSQLQuery(String.Format("DELETE FROM PHSZ WHERE IDOPER = {0}", seqVal))).ExecuteUpdate();
+            Session.CreateSQLQuery(String.Format("DELETE FROM PHSZ WHERE IDOPER = {0}", seqVal)).ExecuteUpdate();
         }
 
         /// <summary>
