@@ -488,11 +488,11 @@ namespace Wspolny.Logika.Konfiguracja
             set { fWlaczLogPlikXML = value; OnPropertyChanged("WlaczLogPlikXML"); }
         }
 
-        private string fWlaczLofPlikDziennikWin = "false";
+        private string fWlaczLogPlikDziennikWin = "false";
         public string WlaczLogPlikDziennikWin
         {
-            get { return fWlaczLofPlikDziennikWin; }
-            set { fWlaczLofPlikDziennikWin = value; OnPropertyChanged("WlaczLogPlikDziennikWin"); }
+            get { return fWlaczLogPlikDziennikWin; }
+            set { fWlaczLogPlikDziennikWin = value; OnPropertyChanged("WlaczLogPlikDziennikWin"); }
         }
 
         private string fWlaczRejBledow = "false";

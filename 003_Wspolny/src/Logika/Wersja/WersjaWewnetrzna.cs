@@ -47,7 +47,7 @@ namespace Wspolny.Logika.Wersja
                     if (match.Groups["kompilacja"].Success)
                     {
                         result.Kompilacja = uint.Parse(match.Groups["kompilacja"].Value);
-                        result.Poprawka = (uint)(match.Groups["poprawka"].Success ? uint.Parse(match.Groups["poprawka"].Value) : 0);
+                        result.Poprawka = match.Groups["poprawka"].Success ? uint.Parse(match.Groups["poprawka"].Value) : 0;
                     }
                 }
                 return result;
