@@ -209,10 +209,10 @@ namespace Wspolny.DAL.DAO.ZSA
         }
 
         /// <summary>
-        /// The new keyword hides the base Dispose, so a call through a base-class reference will
-        /// not run this cleanup.
+        /// This does not replace the base class's IDisposable.Dispose, so a using block or a call
+        /// through a base-class reference will not run this cleanup.
         /// </summary>
-        public new void Dispose()
+        public void Dispose()
         {
             if (_statelessSession != null)
             {
