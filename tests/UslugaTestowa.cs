@@ -71,11 +71,15 @@ namespace Testy
 
         /// <summary>
         /// Konczy usluge przez pid z pliku blokady, jak README (wykonuje OnStop).
+        /// mono-service obsluguje SIGTERM dopiero po powrocie z OnStart; wczesniejszy kill konczy
+        /// proces bez OnStop, wiec najpierw czeka, az SigCgt w /proc/pid/status ma bit SIGTERM (0x4000).
         /// </summary>
         public void Zatrzymaj()
         {
             if (fUsluga == null || fUsluga.HasExited) return;
-            Process.Start("kill", File.ReadAllText(Path.Combine(Katalog, "usluga.lock")).Trim()).WaitForExit();
+            string pid = File.ReadAllText(Path.Combine(Katalog, "usluga.lock")).Trim();
+            Czekaj(() => (Convert.ToUInt64(File.ReadAllLines($"/proc/{pid}/status").First(l => l.StartsWith("SigCgt:")).Substring(7).Trim(), 16) & 0x4000) != 0, "obsluga SIGTERM");
+            Process.Start("kill", pid).WaitForExit();
             fUsluga.WaitForExit(20000);
         }
 
